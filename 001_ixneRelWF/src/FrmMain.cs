@@ -75,16 +75,16 @@ namespace ixneRel.WF
                 // A setting value outside the listed cases shows nothing.
                 switch ((ScreenNotificationEnum)Settings.Default.SuccessScreenNotif)
                 {
-                    case ScreenNotificationEnum.SHOW_DIALOG_BOX_WITH_DETAILS:
+                    case ScreenNotificationEnum.Window:
                         // When ShowDetails finds nothing to view and returns false, a plain
                         // information dialog is shown instead.
                         if (!ShowDetails())
                             Program.ShowInfo(GetMessage());
                         break;
-                    case ScreenNotificationEnum.SHOW_DIALOG_BOX:
+                    case ScreenNotificationEnum.QuickDialog:
                         Program.ShowInfo(GetMessage());
                         break;
-                    case ScreenNotificationEnum.SHOW_BALLOON:
+                    case ScreenNotificationEnum.NotificationArea:
                         string title = "Procesamiento correcto";
                         // The balloon timeout is in milliseconds, so 300000 asks for five minutes.
                         MainForm.notifyIcon.ShowBalloonTip(300000, title, GetMessage(), ToolTipIcon.Info);
@@ -108,9 +108,9 @@ namespace ixneRel.WF
                 // true. It is skipped if the invoice is already marked as sent. A null
                 // InvoiceSendServerCfg counts as off, and a null InvoiceSentToClient counts as not
                 // yet sent.
-                if ((((SendInvoiceToClientOptionsEnum)Settings.Default.AutoSendInvoiceToClient == SendInvoiceToClientOptionsEnum.TIMBRAR_Y_ENVIAR)
-                        || ((SendInvoiceToClientOptionsEnum)Settings.Default.AutoSendInvoiceToClient == SendInvoiceToClientOptionsEnum.ENVIAR_SOLO_SI_CONFIGURACION_DE_INVOICE_ENVIO_ON))
-                    && (bool)((bool)(Result.InvoiceSendServerCfg ?? false) || !((SendInvoiceToClientOptionsEnum)Settings.Default.AutoSendInvoiceToClient == SendInvoiceToClientOptionsEnum.ENVIAR_SOLO_SI_CONFIGURACION_DE_INVOICE_ENVIO_ON))
+                if ((((SendInvoiceToClientOptionsEnum)Settings.Default.AutoSendInvoiceToClient == SendInvoiceToClientOptionsEnum.Yes)
+                        || ((SendInvoiceToClientOptionsEnum)Settings.Default.AutoSendInvoiceToClient == SendInvoiceToClientOptionsEnum.UseServerConfig))
+                    && (bool)((bool)(Result.InvoiceSendServerCfg ?? false) || !((SendInvoiceToClientOptionsEnum)Settings.Default.AutoSendInvoiceToClient == SendInvoiceToClientOptionsEnum.UseServerConfig))
                     && !(Result.InvoiceSentToClient ?? false))
                 {
 
@@ -122,11 +122,11 @@ namespace ixneRel.WF
 
                     switch (Result.TicketType)
                     {
-                        case TicketTypesEnum.FACTURA:
+                        case TicketTypesEnum.Invoice:
                             frm.Subject = "FACTURA " + System.IO.Path.GetFileNameWithoutExtension(Log.StampedInvoiceFile);
                             frm.Body = "Estimado cliente, adjunto en este mensaje le enviamos su factura.";
                             break;
-                        case TicketTypesEnum.RECIBO_NOMINA:
+                        case TicketTypesEnum.Payroll:
                             frm.Subject = "RECIBO DE NÓMINA " + System.IO.Path.GetFileNameWithoutExtension(Log.StampedInvoiceFile);
                             frm.Body = "Estimado empleado, adjunto en este mensaje le enviamos su recibo de nómina.";
                             break;
@@ -184,11 +184,11 @@ namespace ixneRel.WF
             {
                 switch (Result.TicketType)
                 {
-                    case TicketTypesEnum.FACTURA:
+                    case TicketTypesEnum.Invoice:
                         return "Factura creada correctamente.";
-                    case TicketTypesEnum.RECIBO:
+                    case TicketTypesEnum.Receipt:
                         return "Recibo creado correctamente.";
-                    case TicketTypesEnum.CANCELACION:
+                    case TicketTypesEnum.Cancellation:
                         return "Factura cancelada correctamente.";
                     default:
                         return "Archivo procesado correctamente.";
@@ -366,9 +366,9 @@ namespace ixneRel.WF
         {
             SystemStartOptionsEnum startOps = (SystemStartOptionsEnum)Settings.Default.SystemStartOptions;
             // SystemStartOptions is a bit set, so minimizing and running on start can both apply.
-            if ((startOps & SystemStartOptionsEnum.MINIMIZE_ON_START) == SystemStartOptionsEnum.MINIMIZE_ON_START)
+            if ((startOps & SystemStartOptionsEnum.StartMinimized) == SystemStartOptionsEnum.StartMinimized)
                 WindowState = FormWindowState.Minimized;
-            if ((startOps & SystemStartOptionsEnum.RUN_ON_START) == SystemStartOptionsEnum.RUN_ON_START)
+            if ((startOps & SystemStartOptionsEnum.AutoRun) == SystemStartOptionsEnum.AutoRun)
                 Start();
         }
 
@@ -654,7 +654,7 @@ namespace ixneRel.WF
             }
             switch (newStatus)
             {
-                case MonitorStatusEnum.STARTED:
+                case MonitorStatusEnum.Running:
                     btnStartStop.Text = "&Detener";
                     btnStartStop.Image = global::ixneRel.WF.Properties.Resources.StopIcon64;
                     tsmiStartStop.Text = "&Detener";
@@ -662,7 +662,7 @@ namespace ixneRel.WF
                     isOnFlag = true;
                     break;
 
-                case MonitorStatusEnum.STOPPED:
+                case MonitorStatusEnum.Stopped:
                     btnStartStop.Text = "&Iniciar";
                     btnStartStop.Image = global::ixneRel.WF.Properties.Resources.PlayIcon64;
                     tsmiStartStop.Text = "&Iniciar";
@@ -694,7 +694,7 @@ namespace ixneRel.WF
             }
 
             // DISABLED turns off success notices only. Errors follow ErrorScreenNotif separately.
-            if (Settings.Default.SuccessScreenNotif == (int)ScreenNotificationEnum.DISABLED)
+            if (Settings.Default.SuccessScreenNotif == (int)ScreenNotificationEnum.None)
                 return;
 
             //Creating Presenter
@@ -727,13 +727,13 @@ namespace ixneRel.WF
                 string reason;
                 switch (log.TicketType)
                 {
-                    case TicketTypesEnum.FACTURA:
+                    case TicketTypesEnum.Invoice:
                         reason = "Ha ocurrido un error durante el procesamiento de una factura";
                         break;
-                    case TicketTypesEnum.RECIBO:
+                    case TicketTypesEnum.Receipt:
                         reason = "Ha ocurrido un error durante el procesamiento de un recibo";
                         break;
-                    case TicketTypesEnum.CANCELACION:
+                    case TicketTypesEnum.Cancellation:
                         reason = "Ha ocurrido un error durante el procesamiento de un a cancelación";
                         break;
                     default:
@@ -749,11 +749,11 @@ namespace ixneRel.WF
 
                 switch ((ScreenNotificationEnum)Settings.Default.ErrorScreenNotif)
                 {
-                    case ScreenNotificationEnum.SHOW_DIALOG_BOX_WITH_DETAILS:
-                    case ScreenNotificationEnum.SHOW_DIALOG_BOX:
+                    case ScreenNotificationEnum.Window:
+                    case ScreenNotificationEnum.QuickDialog:
 						Program.ShowError(reason);
 						break;
-					case ScreenNotificationEnum.SHOW_BALLOON:
+					case ScreenNotificationEnum.NotificationArea:
 						string title = "La factura o recibo no pudo ser procesada";
 						notifyIcon.ShowBalloonTip(300000, title, reason, ToolTipIcon.Error);
 						break;
@@ -773,11 +773,11 @@ namespace ixneRel.WF
 
             switch ((ScreenNotificationEnum)Settings.Default.ErrorScreenNotif)
             {
-                case ScreenNotificationEnum.SHOW_DIALOG_BOX_WITH_DETAILS:
-                case ScreenNotificationEnum.SHOW_DIALOG_BOX:
+                case ScreenNotificationEnum.Window:
+                case ScreenNotificationEnum.QuickDialog:
                     Program.ShowError(message);
                     break;
-                case ScreenNotificationEnum.SHOW_BALLOON:
+                case ScreenNotificationEnum.NotificationArea:
 					string title = "Error";
 					notifyIcon.ShowBalloonTip(300000, title, message, ToolTipIcon.Warning);
 					break;

@@ -24,7 +24,7 @@ namespace zalleTec.Connector
         }
         public event MonitorStatusChangedEventHandler StatusChanged;
 
-        public Core.ProcessorFacade_TS ProcessorFacade { get; set; }
+        public ProcessorFacade_TS ProcessorFacade { get; set; }
 
         private object fswLocker = new object();
         private object processingLocker = new object();

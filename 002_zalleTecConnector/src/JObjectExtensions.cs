@@ -36,6 +36,16 @@ namespace zalleTec.Connector
         }
 
         /// <summary>
+        /// Configurar valor de la propiedad; vacío sólo se omite con excludeIfEmpty.
+        /// </summary>
+        public static void SetNonEmptyValue(this JObject json, string property, object value, bool excludeIfEmpty)
+        {
+            if (value is JValue) value = ((JValue)value).Value;
+            if (excludeIfEmpty) json.SetNonEmptyValue(property, value);
+            else json[property] = value == null ? JValue.CreateNull() : JToken.FromObject(value);
+        }
+
+        /// <summary>
         /// Devolver propiedad o crearla si no existe.
         /// </summary>
         public static T GetOrCreate<T>(this JObject json, string property) where T : JToken, new()
@@ -65,6 +75,14 @@ namespace zalleTec.Connector
             // A property whose value is JSON null is a JValue and not C# null, so it is returned
             // instead of defaultValue.
             return json[property] ?? defaultValue;
+        }
+
+        /// <summary>
+        /// Devolver la propiedad del tipo pedido, o uno nuevo vacío si no existe.
+        /// </summary>
+        public static T GetOrDefault<T>(this JObject json, string property) where T : JToken, new()
+        {
+            return (json[property] as T) ?? new T();
         }
     }
 }

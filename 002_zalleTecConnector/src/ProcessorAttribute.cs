@@ -15,7 +15,7 @@ namespace zalleTec.Connector
         public ProcessorPriority Priority { get; private set; }
         public bool ShareInstance { get; private set; }
         public ProcessorContext Context { get; private set; }
-        public ProcessorAttribute(string id, string fileRegEx, bool shareInstance, ProcessorPriority priority = ProcessorPriority.Standard, ProcessorContext context = ProcessorContext.Invoice)
+        public ProcessorAttribute(string id, string fileRegEx, bool shareInstance = false, ProcessorPriority priority = ProcessorPriority.Standard, ProcessorContext context = ProcessorContext.Invoice)
         {
             this.Id = id;
             this.FileRegEx = fileRegEx;

@@ -66,7 +66,7 @@ namespace zalleTec.Connector
 
         #region Methods
 
-        public void ProcessFile(string file, DateTime? received, ProcessorContext context)
+        public void ProcessFile(string file, DateTime? received = null, ProcessorContext context = ProcessorContext.Invoice)
         {
             lock (publicLocker)
             {
@@ -235,7 +235,7 @@ namespace zalleTec.Connector
                             }
                             catch (Exception ex)
                             {
-                                Notifier.NotifyError(ex, log: null, isCritical: true);
+                                Notifier.NotifyError(ex, log: null, isFatal: true);
                                 // Any processing exception is reported as critical and ends the
                                 // worker loop.
                                 break;

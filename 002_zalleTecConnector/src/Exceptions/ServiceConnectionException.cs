@@ -32,7 +32,7 @@ namespace zalleTec.Connector.Exceptions
     /// to three decimals, e.g. 2.5 s gives "2.500".
     /// </summary>
     public ServiceConnectionException(ConnectionPhaseEnum phase, string msg = null, TimeSpan? waitTime = null, Exception innerEx = null) :
-      base(String.IsNullOrWhiteSpace(msg) ? String.Format("Error de conexión en la fase de {0}.{1}", (phase == ConnectionPhaseEnum.REQUEST) ? "Petición" : "Respuesta",
+      base(String.IsNullOrWhiteSpace(msg) ? String.Format("Error de conexión en la fase de {0}.{1}", (phase == ConnectionPhaseEnum.Request) ? "Petición" : "Respuesta",
                                                           waitTime.HasValue ? String.Format("Tiempo esperado: {0:F3} s.", waitTime.Value.TotalSeconds) : "") : msg, innerEx)
     {
       Phase = phase;

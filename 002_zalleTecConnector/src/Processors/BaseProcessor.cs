@@ -11,7 +11,6 @@ using System.Diagnostics.Contracts;
 using System.Diagnostics;
 using System.IO;
 using zalleTec.Utilities.Names;
-using zalleTec.Connector.Processors.DataProviders;
 using System.Text.RegularExpressions;
 using System.Security.Cryptography;
 

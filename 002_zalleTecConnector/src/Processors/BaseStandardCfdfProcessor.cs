@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using zalleTec.Connector.Services;
 using System.Diagnostics.Contracts;
 using zalleTec.Utilities.Names;
-using zalleTec.Connector.Processors.DataProviders;
 using System.Security.Cryptography;
 using Newtonsoft.Json.Linq;
 
@@ -106,8 +105,8 @@ namespace zalleTec.Connector.Processors
         {
             // Any context other than Cancellation gets the invoice service.
             ServicesEnum service = (Context == ProcessorContext.Cancellation) ?
-                ServicesEnum.Cancellation :
-                ServicesEnum.Invoice;
+                ServicesEnum.CfdfCancellation :
+                ServicesEnum.CfdfInvoice;
             return Factory_TS.CreateServiceProxy(service);
         }
     }

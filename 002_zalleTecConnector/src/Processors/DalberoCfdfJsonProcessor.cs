@@ -1,6 +1,5 @@
 using zalleTec.Connector.Config;
 using zalleTec.Connector.Services;
-using zalleTec.Connector.Services.Hub;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

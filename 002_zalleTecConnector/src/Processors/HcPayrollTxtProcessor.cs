@@ -9,7 +9,6 @@ namespace zalleTec.Connector.Processors
 	using Newtonsoft.Json.Linq;
 	using zalleTec.Connector.Exceptions;
 	using zalleTec.Utilities.Names;
-	using zalleTec.Utilities.Http;
 
 	/// <summary>
 	/// Provides methods to process and parse pipe-delimited text files that represent digital receipts for payroll.

@@ -3,16 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using zalleTec.Connector.IO;
-using zalleTec.Utilities.Cfg;
 using System.Xml.XPath;
-using zalleTec.Utilities.Csv;
 using zalleTec.Utilities;
 using zalleTec.Connector.Exceptions;
 
 namespace zalleTec.Connector.Processors
 {
-  [Processor("issste-payroll-txt", @"(?i).*\.issste$", associateCfdi: true)]
+  [Processor("issste-payroll-txt", @"(?i).*\.issste$")]
   public class IssstePayrollTxtProcessor : BaseStandardCfdfProcessor
   {
     protected JObject result;

@@ -66,7 +66,7 @@ namespace zalleTec.Connector.Processors
 		{
 			// The outgoing "xml" value is always parsed as version 3.2, whatever version the file
 			// has.
-			CfdParser parser = new CfdParser(result["xml"].ToString(), CfdVersionEnum._3_2);
+			CfdParser parser = new CfdParser(result["xml"].ToString(), CfdVersionEnum.Cfd32);
             string privSerie = parser.GetSerie();
             string privFolio = parser.GetFolio();
 		    XmlNodeList privConceptsClb = parser.GetConcepts();

@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using zalleTec.Connector.IO;
-using zalleTec.Utilities.Cfg;
 using System.Xml.XPath;
-using zalleTec.Utilities.Csv;
 using System.Text.RegularExpressions;
 using zalleTec.Utilities;
-using zalleTec.Utilities.Data;
 using zalleTec.Utilities.Names;
-using zalleTec.Utilities.Data.Conversions;
 using zalleTec.Connector.Exceptions;
 using LumenWorks.Framework.IO.Csv;
-using zalleTec.Utilities.IO;
 
 namespace zalleTec.Connector.Processors
 {

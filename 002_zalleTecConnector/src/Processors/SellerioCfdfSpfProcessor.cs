@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using zalleTec.Connector.Exceptions;
 using Newtonsoft.Json.Linq;
-using ExtensionMethods;
 
 namespace zalleTec.Connector.Processors
 {

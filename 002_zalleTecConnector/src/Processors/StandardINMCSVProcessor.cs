@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using System.Xml.XPath;
 using zalleTec.Utilities;
 using LumenWorks.Framework.IO.Csv;
-using zalleTec.Core;
 
 namespace zalleTec.Connector.Processors
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System;
 using System.Text.RegularExpressions;
 using zalleTec.Connector.Exceptions;
-using zalleTec.Connector.Utils;
 using zalleTec.Utilities.Names;
 
 namespace zalleTec.Connector.Processors
@@ -93,7 +92,7 @@ namespace zalleTec.Connector.Processors
 
                 SplitFileNamer.SetPrototypePath(outputAux);
 
-                var currentOutputFile = SplitFileNamer.GenerateName(null, EnsureEnum.UNIQUE);
+                var currentOutputFile = SplitFileNamer.GenerateName(null, EnsureEnum.FileDoNotExists);
 
                 // Parse reads exactly two entries, the header line and one record, so the list is
                 // cleared after each record.

@@ -5,7 +5,6 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using zalleTec.Utilities;
-using ExtensionMethods;
 using zalleTec.Connector.Exceptions;
 using System.IO.Compression;
 using zalleTec.Utilities.Names;

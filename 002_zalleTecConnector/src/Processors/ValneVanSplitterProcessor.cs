@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using zalleTec.Connector.IO;
-using zalleTec.Utilities.Cfg;
 using System.Xml.XPath;
-using zalleTec.Utilities.Csv;
 using System.Text.RegularExpressions;
 using zalleTec.Utilities;
-using zalleTec.Utilities.Data;
 using zalleTec.Utilities.Names;
-using zalleTec.Utilities.Data.Conversions;
 using System.Data;
 using zalleTec.Connector.Exceptions;
-using zalleTec.Utilities.IO;
 using LumenWorks.Framework.IO.Csv;
 using System.Linq;
 
@@ -132,7 +126,7 @@ namespace zalleTec.Connector.Processors
           // file; any failure here is ignored so the split still completes.
           outputAux = Logger.CurrentLog.OriginalFilePath + ".employees.txt";
           this.SplitFileNamer.SetPrototypePath(this.outputAux);
-          string newFileName = this.SplitFileNamer.GenerateName(null, EnsureEnum.None, "{base_name}{sequence_sep}{sequence}{extension}");
+          string newFileName = this.SplitFileNamer.GenerateName(null, EnsureEnum.Nothing, "{base_name}{sequence_sep}{sequence}{extension}");
           File.WriteAllLines(newFileName, employeeNumbers);
         }
         catch { }

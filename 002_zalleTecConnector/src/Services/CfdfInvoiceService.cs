@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using zalleTec.Connector.Config;
-using zalleTec.Utilities.Json.Linq;
 
 namespace zalleTec.Connector.Services
 {

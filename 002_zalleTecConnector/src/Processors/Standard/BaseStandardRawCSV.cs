@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml.XPath;
-using zalleTec.Connector.Utils;
 using System.IO;
 
 namespace zalleTec.Connector.Processors.Standard
