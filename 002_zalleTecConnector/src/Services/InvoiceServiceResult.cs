@@ -29,8 +29,7 @@ namespace zalleTec.Connector.Services {
                 // ignored once pdfData holds a value.
                 if(string.IsNullOrEmpty(pdfData) && !string.IsNullOrEmpty(PdfBase64Data)) {
                     byte[] pdfBytes = Convert.FromBase64String(this.PdfBase64Data);
-                    // The bytes become a string through the system ANSI code page, and line 71
-                    // writes them back with that same encoding.
+                    // The bytes become a string through the system ANSI code page.
                     pdfData = Encoding.Default.GetString(pdfBytes);
                 }
 
@@ -78,7 +77,7 @@ namespace zalleTec.Connector.Services {
                     if(HasPdf) {
                         // Preparar el nombre del PDF cambiando la extensión del XML
                         outputFilePath = generatedFilePath.Replace(".xml", ".pdf");
-                        File.WriteAllText(outputFilePath, this.PdfData, Encoding.Default);
+                        File.WriteAllBytes(outputFilePath, Convert.FromBase64String(this.PdfBase64Data));
                         processor.Logger.CurrentLog.PdfFile = outputFilePath;
                     }
                 }

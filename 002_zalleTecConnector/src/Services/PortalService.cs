@@ -107,9 +107,8 @@ namespace zalleTec.Connector.Services
                 responseStartTime = DateTime.Now;
                 // GetResponse throws WebException for HTTP error statuses, so those are reported
                 // as Response phase failures.
-                var response = (HttpWebResponse)request.GetResponse();
-                var streamRespuesta = response.GetResponseStream();
-                respText = new StreamReader(streamRespuesta).ReadToEnd();
+                using (var response = (HttpWebResponse)request.GetResponse())
+                    respText = new StreamReader(response.GetResponseStream()).ReadToEnd();
             }
             catch (Exception ex)
             {
