@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
 using Newtonsoft.Json.Linq;
@@ -137,6 +138,31 @@ namespace StampingService
             var regimen = Json.Str(df, "RegimenFiscal");
             if (regimen != null && Regex.IsMatch(regimen, "^[0-9]{3}$")) c.RegimenFiscal = regimen;
             c.CondicionesDePago = Json.Str(df, "CondicionesDePago");
+        }
+
+        /// <summary>standard-raw-csv sends the file itself, base64 in "RAW", in the standard CSV layout:
+        /// header and values of datos_factura, header and values of cliente, then the concepts' header
+        /// and one row per concept. Its fields are added to the request where it lacks them.</summary>
+        public static JObject FromRaw(JObject q)
+        {
+            var raw = Json.Str(q, "RAW");
+            if (raw == null) return q;
+            string text;
+            try { text = Encoding.UTF8.GetString(Convert.FromBase64String(raw)); }
+            catch (FormatException) { throw new MissingDataException("'RAW' no está en base64."); }
+            var lines = text.Replace("\r", "").Split('\n').Where(l => l.Trim().Length > 0).Select(l => l.Split(',')).ToList();
+            if (lines.Count < 6) throw new MissingDataException("'RAW' no tiene datos_factura, cliente y conceptos (" + lines.Count + " líneas).");
+            JObject Row(string[] head, string[] values)
+            {
+                var o = new JObject();
+                for (int i = 0; i < head.Length && i < values.Length; i++)
+                    if (values[i].Trim().Length > 0) o[head[i].Trim()] = values[i].Trim();
+                return o;
+            }
+            if (q["datos_factura"] == null) q["datos_factura"] = Row(lines[0], lines[1]);
+            if (q["cliente"] == null) q["cliente"] = Row(lines[2], lines[3]);
+            if (q["conceptos"] == null) q["conceptos"] = new JArray(lines.Skip(5).Select(l => Row(lines[4], l)));
+            return q;
         }
 
         /// <summary>nueva_factura and nuevo_recibo: datos_factura, cliente and conceptos.</summary>

@@ -238,7 +238,7 @@ namespace StampingService
             Cfdi c;
             switch (method)
             {
-                case "nueva_factura": c = CfdiBuilder.FromInvoice(q, receipt: false); break;
+                case "nueva_factura": c = CfdiBuilder.FromInvoice(CfdiBuilder.FromRaw(q), receipt: false); break;
                 case "nuevo_recibo": c = CfdiBuilder.FromInvoice(q, receipt: true); break;
                 case "nomina2cfdi": c = CfdiBuilder.FromPayroll(q); break;
                 default:
