@@ -47,13 +47,13 @@ namespace zalleTec.Tests
         }
 
         [Fact]
-        public void RawCsv_IsSentWholeAndStamped()
+        public void RawCsv_IsSentWholeAndStampedWithItsAccents()
         {
             using (var env = new TestEnv(Reg("standard-raw-csv", null)))
             {
-                env.Drop("f.raw", string.Format(Invoice, 7));
+                env.Drop("f.raw", string.Format(Invoice, 7).Replace("Cliente", "José Peña"));
                 Assert.Equal("A-7", Assert.Single(env.Service.Stamps).SerieFolio);
-                Assert.Contains("Tuerca", File.ReadAllText(Assert.Single(env.Files(env.Out), f => f.EndsWith(".xml"))));
+                Assert.Contains("Nombre=\"José Peña\"", File.ReadAllText(Assert.Single(env.Files(env.Out), f => f.EndsWith(".xml"))));
             }
         }
 

@@ -22,10 +22,8 @@ namespace zalleTec.Connector.Processors.Standard
 
             var encoding = Config.Settings.Default.FileEncoding;
             var reader = new StreamReader(ProcessingFileStream, encoding);
-            // Encoding.ASCII replaces every non-ASCII character with "?", so accented text read
-            // with the configured encoding is lost before base64; only 7-bit content survives
-            // unchanged.
-            byte[] bytes = Encoding.ASCII.GetBytes(reader.ReadToEnd());
+            // The text read with the configured encoding is sent as UTF-8, so accented text survives.
+            byte[] bytes = Encoding.UTF8.GetBytes(reader.ReadToEnd());
             result.Add("RAW", Convert.ToBase64String(bytes));
             return result;
         }
