@@ -97,9 +97,9 @@ namespace zalleTec.Connector.Core
         public MailMessage CreateSupportPrototypeMessage()
         {
             MailMessage msg = CreateBasePrototypeMessage();
+            msg.From = new MailAddress(Settings.Default.SmtpUser, Settings.Default.AppName);
             msg.To.Add(Settings.Default.zalleTecEmail);
-            // Support messages are plain text and set no sender here, so the caller or the SMTP
-            // client settings must supply one.
+            // Support messages are plain text, sent from the SMTP account like company messages.
             msg.IsBodyHtml = false;
             return msg;
         }
