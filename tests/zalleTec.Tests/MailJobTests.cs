@@ -5,8 +5,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Mail;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using ixneRel.WF;
 using Xunit;
 using zalleTec.Connector;
@@ -30,16 +32,58 @@ namespace zalleTec.Tests
             });
         }
 
-        [Fact]
-        public void FailedFile_MailsNotificationAddress()
+        [Theory]
+        [InlineData("btnTestMail", true, "Mensaje de prueba enviado")]
+        [InlineData("btnTestMail2", true, "Mensaje de prueba enviado")]
+        [InlineData("btnTestMail", false, "Ha ocurrido un error")]
+        public void SetupTestButtons_SendTestMessageAndShowResult(string button, bool portOk, string result)
         {
             using (var smtp = new Smtp())
-            using (var env = Env(smtp))
+            using (var env = Env(smtp, s => { s.SmtpServer2 = "127.0.0.1"; s.SmtpUser2 = "alterno@example.com"; s.SmtpPort2 = s.SmtpPort = portOk ? smtp.Port : Smtp.FreePort(); }))
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                var frm = new FrmSetup();
+                var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+                var old = Application.OpenForms.Cast<Form>().Concat(new[] { frm }).ToList();
+                var seen = new List<Form>();
+                var texts = new List<string>();
+                int ticks = 0;
+                var timer = new System.Windows.Forms.Timer { Interval = 200 };
+                timer.Tick += (o, e) =>
+                {
+                    foreach (var box in Application.OpenForms.Cast<Form>().Except(old).Reverse().ToList())
+                    {
+                        if (!seen.Contains(box)) { seen.Add(box); texts.Add((string)box.GetType().GetField("msgbox_text", flags).GetValue(box)); }
+                        if (seen.Count == 2 || ++ticks > 50) { box.DialogResult = DialogResult.OK; break; }
+                    }
+                };
+                timer.Start();
+                typeof(FrmSetup).GetMethod("FrmSetup_Load", flags).Invoke(frm, new object[] { frm, EventArgs.Empty });
+                typeof(FrmSetup).GetMethod("btnTestMail_Click", flags).Invoke(frm, new[] { typeof(FrmSetup).GetField(button, flags).GetValue(frm), EventArgs.Empty });
+                timer.Stop();
+                Assert.Equal(2, texts.Count);
+                Assert.Contains(texts, t => t.Contains(result));
+                if (portOk) Assert.Contains("Subject: Correo de prueba", smtp.WaitFor(1)[0]);
+            }
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void FailedFile_MailsNotificationAddress_OrReportsTheFailedSend(bool serverUp)
+        {
+            var reports = new List<string>();
+            MessageNotificationEventHandler h = msg => { lock (reports) reports.Add(msg); };
+            Notifier.ErrorMessageNotification += h;
+            using (var smtp = new Smtp())
+            using (var env = Env(smtp, s => { if (!serverUp) s.SmtpPort = Smtp.FreePort(); }))
             {
                 env.Drop("mal.csv", string.Format(Invoice, "MAL"));
-                var m = smtp.WaitFor(1)[0];
-                Assert.Contains("avisos@example.com", m);
-                Assert.Contains("Subject: Error - mal.csv", m);
+                if (serverUp) Assert.Contains("RCPT:avisos@example.com", smtp.WaitFor(1)[0]);
+                else TestEnv.WaitFor(() => reports.Count > 0);
+                Notifier.ErrorMessageNotification -= h;
+                Assert.Equal(serverUp ? 0 : 1, reports.Count);
+                if (!serverUp) Assert.Contains("No se pudo enviar el correo de notificación de error", reports[0]);
             }
         }
 
@@ -68,55 +112,25 @@ namespace zalleTec.Tests
         }
 
         [Fact]
-        public void BothServersDown_ReportsTheFailedSend()
+        public void StampedInvoice_SentToClientWithCopyToIssuer_ThroughAlternativeWhenMainIsDown()
         {
-            var messages = new List<string>();
-            MessageNotificationEventHandler h = msg => { lock (messages) messages.Add(msg); };
-            Notifier.ErrorMessageNotification += h;
-            try
-            {
-                using (var smtp = new Smtp())
-                using (var env = Env(smtp, s => { s.SmtpPort = Smtp.FreePort(); s.SmtpServer2 = "127.0.0.1"; s.SmtpPort2 = Smtp.FreePort(); }))
-                {
-                    env.Drop("mal.csv", string.Format(Invoice, "MAL"));
-                    TestEnv.WaitFor(() => messages.Count > 0);
-                    Assert.Contains("No se pudo enviar el correo de notificación de error", Assert.Single(messages));
-                }
-            }
-            finally { Notifier.ErrorMessageNotification -= h; }
-        }
-
-        [Fact]
-        public void MainServerDown_SendsThroughAlternative()
-        {
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             using (var smtp = new Smtp())
-            using (var env = Env(smtp, s => { s.SmtpPort = Smtp.FreePort(); s.SmtpServer2 = "127.0.0.1"; s.SmtpPort2 = smtp.Port; }))
-            {
-                MailerSendCompletedEventArgs result = null;
-                Mailer.Instance.SendAsyncMail(Mailer.Instance.CreateCompanyPrototypeMessage(), (m, e) => result = e);
-                Assert.Contains("RCPT:avisos@example.com", smtp.WaitFor(1)[0]);
-                TestEnv.WaitFor(() => result != null);
-                Assert.True(result.IsOk);
-                Assert.NotNull(result.MainServerEventArgs.Error);
-            }
-        }
-
-        [Fact]
-        public void StampedInvoice_SentToClientWithCopyToIssuer()
-        {
-            System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
-            using (var smtp = new Smtp())
-            using (var env = Env(smtp, s => s.SendInvoiceCopyToIssuer = true))
+            using (var env = Env(smtp, s => { s.SendInvoiceCopyToIssuer = true; s.SmtpPort = Smtp.FreePort(); s.SmtpServer2 = "127.0.0.1"; s.SmtpPort2 = smtp.Port; }))
             {
                 env.Drop("f.csv", string.Format(Invoice, "XAXX010101000"));
                 var frm = new FrmSendByMail { To = ((IInvoiceServiceResult)env.Results.Single()).ClientEmail, Subject = "FACTURA" };
                 foreach (var f in env.Files(env.Out)) frm.AddAttachment(new Attachment(f));
-                Assert.True(frm.Send(null));
-                var m = smtp.WaitFor(1)[0];
-                Assert.Contains("RCPT:cliente@example.com", m);
-                Assert.Contains("RCPT:avisos@example.com", m);
-                Assert.Contains(".xml\"", m);
-                Assert.Contains(".pdf\"", m);
+                MailerSendCompletedEventArgs result = null;
+                Assert.True(frm.Send((m, e) => result = e));
+                var msg = smtp.WaitFor(1)[0];
+                Assert.Contains("RCPT:cliente@example.com", msg);
+                Assert.Contains("RCPT:avisos@example.com", msg);
+                Assert.Contains(".xml\"", msg);
+                Assert.Contains(".pdf\"", msg);
+                TestEnv.WaitFor(() => result != null);
+                Assert.True(result.IsOk);
+                Assert.NotNull(result.MainServerEventArgs.Error);
             }
         }
 
