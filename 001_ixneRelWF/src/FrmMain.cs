@@ -381,8 +381,13 @@ namespace ixneRel.WF
                 string q = "Las facturas o recibos generados a partir de este momento no serán procesados por el PAC zalleTec.\n\n¿Seguro que desea salir del programa?";
                 if (DialogResult.No == Program.ShowYesNoQuestion(q, MessageBoxDefaultButton.Button2))
                     e.Cancel = true;
-                else if (isOnFlag)
-                    StartStop();
+                else
+                {
+                    // Under Mono a tray icon still shown at exit keeps the process from ending.
+                    notifyIcon.Visible = false;
+                    if (isOnFlag)
+                        StartStop();
+                }
 
             }
         }

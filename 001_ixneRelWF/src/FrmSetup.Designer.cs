@@ -1711,6 +1711,7 @@ namespace ixneRel.WF
             // 
             this.btnCancel.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btnCancel.CausesValidation = false;
             this.btnCancel.Location = new System.Drawing.Point(370, 433);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new System.Drawing.Size(75, 23);

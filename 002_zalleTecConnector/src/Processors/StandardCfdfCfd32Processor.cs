@@ -36,13 +36,12 @@ namespace zalleTec.Connector.Processors
 			parameters.Add("method", "cfd2cfdi");
 
 			// Matching is case-sensitive: 3.2 files use "version" and 3.3 files "Version". If both
-			// appear, the second Add throws on the duplicate key; if neither appears,
-			// "xml_version" is not set.
+			// appear, "3.3" wins; if neither appears, "xml_version" is not set.
 			if (rawData.Contains("version=\"3.2\""))
 				parameters.Add("xml_version", "3.2");
 
 			if (rawData.Contains("Version=\"3.3\""))
-				parameters.Add("xml_version", "3.3");
+				parameters["xml_version"] = "3.3";
 
 			// Add throws if the caller already passed any of these keys.
 			parameters.Add("create_cfd_from_db", LoadFromDb);

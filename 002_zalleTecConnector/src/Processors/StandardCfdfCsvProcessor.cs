@@ -243,10 +243,10 @@ namespace zalleTec.Connector.Processors
         private TicketTypesEnum GuessTicketType(string[] headers)
         {
             // Payroll is checked first, so a file that has both NumEmpleado and rfc is treated as
-            // payroll.
+            // payroll. The client's "Rfc" is matched in any letter case.
             if (headers.Contains("NumEmpleado"))
                 return TicketTypesEnum.Payroll;
-            else if (headers.Contains("rfc"))
+            else if (headers.Contains("rfc", StringComparer.OrdinalIgnoreCase))
                 return TicketTypesEnum.Invoice;
 
             return TicketTypesEnum.Receipt;
