@@ -113,8 +113,8 @@ namespace zalleTec.Connector.Processors
             //En este aspecto, no usamos el outputPathOverride que esta implementado en split-processor
             string ext = "";
             // ext is empty, so for "C:\in\pay.xlsx" with no OutputExtension the prototype is
-            // "C:\in\pay_p1_n.xlsx".
-            outputAux = basePath + string.Format("_p{0}_n{1}{2}", fileCount, ext, OutputExtension ?? Path.GetExtension(ProcessingFile));
+            // "C:\in\pay_p1_n.json".
+            outputAux = basePath + string.Format("_p{0}_n{1}{2}", fileCount, ext, OutputExtension ?? ".json");
             SplitFileNamer.SetPrototypePath(outputAux);
 
             string outFile = SplitFileNamer.GenerateName();

@@ -92,8 +92,6 @@ namespace zalleTec.Connector.Processors
                 // ProcessElements.
                 json["ClavePercepcion"] = json["TipoPercepcion"];
                 json["ConceptoPercepcion"] = val;
-                // ProcessElements passes the same object twice, so these sums double the amounts,
-                // e.g. 100 taxed becomes 200.
                 if ((o1 != null) && (o2 != null))
                 {
                     json["ImporteGravadoPercepcion"] = o1.Value<decimal>("ImporteGravadoPercepcion") + o2.Value<decimal>("ImporteGravadoPercepcion");
@@ -196,7 +194,7 @@ namespace zalleTec.Connector.Processors
             string res = srs.ReadToEnd();
             JObject json = JObject.Parse(res);
             // Only the first complement is read for a "Nomina" node.
-            var jsonNomina = (JObject)json["Complementos"][0]["Nomina"];
+            var jsonNomina = (JObject)json.SelectToken("Complementos[0].Nomina");
             if (jsonNomina != null)
             {
                 ProcessElements((JObject)jsonNomina["Percepciones"], PERCEPCION, "TipoPercepcion", INDICATOR_PERCEPTION_TYPE);
@@ -237,7 +235,7 @@ namespace zalleTec.Connector.Processors
                     convertedValue = map.TryGetValue(rawValue, out convertedValue) ? convertedValue : rawValue;
 
                     obj[replaceKey] = convertedValue;
-                    set.Add(mergeMap[indicator](obj, obj));
+                    set.Add(mergeMap[indicator](obj, null));
 
                     // Extra hours live inside each perception, so they are handled per item.
                     if (collectionKey == PERCEPCION)

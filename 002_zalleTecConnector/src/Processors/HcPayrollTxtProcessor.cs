@@ -295,7 +295,7 @@ namespace zalleTec.Connector.Processors
 						"ConceptoDeduccion",
 						"ImporteGravadoDeduccion",
 						"ImporteExentoDeduccion" };
-					count = 4;
+					count = 5;
 
 					break;
 

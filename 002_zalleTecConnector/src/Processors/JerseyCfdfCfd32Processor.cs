@@ -64,9 +64,9 @@ namespace zalleTec.Connector.Processors
 
 		protected override void OnBeforeCallService(ref JObject result)
 		{
-			// The outgoing "xml" value is always parsed as version 3.2, whatever version the file
-			// has.
-			CfdParser parser = new CfdParser(result["xml"].ToString(), CfdVersionEnum.Cfd32);
+			// The outgoing "xml_data" value is always parsed as version 3.2, whatever version the
+			// file has.
+			CfdParser parser = new CfdParser(result["xml_data"].ToString(), CfdVersionEnum.Cfd32);
             string privSerie = parser.GetSerie();
             string privFolio = parser.GetFolio();
 		    XmlNodeList privConceptsClb = parser.GetConcepts();

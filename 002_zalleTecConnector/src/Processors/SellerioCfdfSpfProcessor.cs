@@ -139,7 +139,7 @@ namespace zalleTec.Connector.Processors
             }
 
             // A sucursal of "0" is treated as absent, and a non-numeric value throws.
-            if (sucursal != null && int.Parse(sucursal) != 0) datos_factura["no_sucural"] = sucursal;
+            if (sucursal != null && int.Parse(sucursal) != 0) datos_factura["no_sucursal"] = sucursal;
 
             JObject cliente = new JObject();
             cliente["Nombre"] = sourceData["RNombre"]; /* Nombre*/
