@@ -375,7 +375,7 @@ namespace zalleTec.Connector.Processors
 
             Namer.SetPrototypePath(outputAux);
             Namer.FileNameFormat = this.OriginalFileBackupFormat;
-            outputAux = Namer.GenerateName(this.ReceivedAt);
+            outputAux = Namer.GenerateName(this.ReceivedAt, EnsureEnum.FileDoNotExists);
             try
             {
 
