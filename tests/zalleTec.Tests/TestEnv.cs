@@ -44,7 +44,7 @@ namespace zalleTec.Tests
             s.CFDFAccountId = s.CFDFUser = s.CFDFPassword = "demo";
             s.PortalRFC = "AAA010101AAA"; s.PortalUser = s.PortalPassword = "demo";
             s.CFDFServiceURL = s.PortalServiceURL = Service.Url;
-            s.SmtpServer = "127.0.0.1"; s.SmtpPort = 2525; s.SmtpUser = s.SmtpPassword = "x"; s.SmtpSSL = false;
+            s.SmtpServer = "127.0.0.1"; s.SmtpPort = 2525; s.SmtpUser = "conector@example.com"; s.SmtpPassword = "x"; s.SmtpSSL = false;
             s.SmtpServer2 = ""; s.SmtpPort2 = 0;
             s.NotificationEmail = "avisos@example.com";
             s.ErrorEmailNotif = false; s.ErrorScreenNotif = 0; s.SuccessScreenNotif = 0; s.AutoSendInvoiceToClient = 0;
