@@ -97,7 +97,7 @@ namespace ixneRel.WF
             MailMessage msg = Mailer.Instance.CreateClientPrototypeMessage();
             try
             {
-                msg.To.Add(NormalizeAddressList(To));
+                msg.To.Add(To);
                 msg.Subject = Subject;
                 msg.SubjectEncoding = Encoding.UTF8;
                 msg.Body = Body;
@@ -109,7 +109,7 @@ namespace ixneRel.WF
 
                 // Copia al correo de notificaciones del emisor
                 if (Settings.Default.SendInvoiceCopyToIssuer && !string.IsNullOrWhiteSpace(Settings.Default.NotificationEmail))
-                    msg.CC.Add(NormalizeAddressList(Settings.Default.NotificationEmail));
+                    msg.CC.Add(Settings.Default.NotificationEmail);
             }
             catch
             {
@@ -133,21 +133,13 @@ namespace ixneRel.WF
 
             try
             {
-                new MailAddressCollection().Add(NormalizeAddressList(recipients));
+                new MailAddressCollection().Add(recipients);
                 return null;
             }
             catch (FormatException)
             {
                 return string.Format("La dirección de correo del destinatario no es válida: '{0}'.", recipients.Trim());
             }
-        }
-
-        /// <summary>
-        /// MailAddressCollection only accepts commas between addresses; users often type ";".
-        /// </summary>
-        private static string NormalizeAddressList(string recipients)
-        {
-            return recipients.Replace(';', ',').Trim().Trim(',');
         }
 
         private void SetSending(bool sending)

@@ -54,12 +54,13 @@ namespace zalleTec.Tests
                     foreach (var box in Application.OpenForms.Cast<Form>().Except(old).Reverse().ToList())
                     {
                         if (!seen.Contains(box)) { seen.Add(box); texts.Add((string)box.GetType().GetField("msgbox_text", flags).GetValue(box)); }
-                        if (seen.Count == 2 || ++ticks > 50) { box.DialogResult = DialogResult.OK; break; }
+                        if (seen.Count == 2 || ++ticks > 150) { box.DialogResult = DialogResult.OK; break; }
                     }
                 };
                 timer.Start();
                 typeof(FrmSetup).GetMethod("FrmSetup_Load", flags).Invoke(frm, new object[] { frm, EventArgs.Empty });
                 typeof(FrmSetup).GetMethod("btnTestMail_Click", flags).Invoke(frm, new[] { typeof(FrmSetup).GetField(button, flags).GetValue(frm), EventArgs.Empty });
+                TestEnv.WaitFor(() => { Application.DoEvents(); return texts.Count == 2; });
                 timer.Stop();
                 Assert.Equal(2, texts.Count);
                 Assert.Contains(texts, t => t.Contains(result));
