@@ -27,7 +27,7 @@ namespace zalleTec.Tests
         {
             return new TestEnv(configure: s =>
             {
-                s.SmtpPort = smtp.Port; s.SmtpUser = "conector@example.com"; s.ErrorEmailNotif = true;
+                s.SmtpPort = smtp.Port; s.ErrorEmailNotif = true;
                 more?.Invoke(s);
             });
         }
