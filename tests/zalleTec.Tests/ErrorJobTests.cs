@@ -102,7 +102,7 @@ namespace zalleTec.Tests
         {
             using (var env = new TestEnv(configure: s =>
             {
-                if (rule == "name") s.InputNameFilterRegex = "omitir";
+                if (rule == "name") s.InputNameFilterRegex = "^omitir"; // the file's name, not its path
                 if (rule == "content") s.InputContentFilterRegex = "Servicio";
                 s.FilterIfPreviouslyProcessed = rule.StartsWith("orig") || rule.StartsWith("error");
             }))

@@ -218,7 +218,7 @@ namespace zalleTec.Connector.Processors
                     //si aplca filtro a través del nombre
                     if (!string.IsNullOrWhiteSpace(this.Cfg.InputNameFilterRegex))
                     {
-                        if (Regex.Match(file, this.Cfg.InputNameFilterRegex).Success) return true;
+                        if (Regex.Match(Path.GetFileName(file), this.Cfg.InputNameFilterRegex).Success) return true;
                     }
                     //si aplica filtro mediante el contenido
                     if (!string.IsNullOrWhiteSpace(this.Cfg.InputContentFilterRegex))
