@@ -19,10 +19,11 @@ namespace zalleTec.Tests
         {
             using (var env = new TestEnv())
             {
-                env.Drop("datos.zzz", "nada");
+                var path = env.Drop("datos.zzz", "nada");
 
                 Assert.Single(env.Files(env.Err));
                 Assert.IsType<UnknownFileException>(Assert.Single(env.Errors));
+                Assert.Contains("|" + path + "|", env.LogText());
                 Assert.Contains("UnknownFileException", env.LogText());
             }
         }

@@ -329,6 +329,7 @@ namespace zalleTec.Connector.Processors
                 ProcessingFile = file;
                 ProcessingFileStream = stream;
                 ReceivedAt = received;
+                Logger.CurrentLog.OriginalFilePath = file;
                     if (!this.Cfg.FilterIfPreviouslyProcessed)
                     {
                         this.OriginalFileBackupFormat = "{base_name}{sequence_sep}{sequence}{extension}";

@@ -91,7 +91,6 @@ namespace zalleTec.Connector.Processors
             // Without a reception time from the caller, the file's creation time is logged
             // instead.
             Logger.CurrentLog.ReceptionDate = ReceivedAt ?? File.GetCreationTime(ProcessingFile);
-            Logger.CurrentLog.OriginalFilePath = ProcessingFile;
 
             //instantiate the service connector of type configured in config
             IServiceProxy serviceConn = GetService();
