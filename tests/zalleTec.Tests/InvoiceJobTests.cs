@@ -98,5 +98,19 @@ namespace zalleTec.Tests
                 Assert.True(File.Exists(Path.Combine(env.Orig, "suc1", "fac.xml")));
             }
         }
+
+        [Fact]
+        public void OutputName_TakenByAnEarlierInvoice_GetsTheNextFreeName()
+        {
+            using (var env = new TestEnv(configure: s => s.FileNameFormat = "<rfc_cliente>_<fecha:yyyyMMdd>"))
+            {
+                env.Drop("a.csv", Invoice);
+                env.Drop("b.csv", Invoice.Replace("A,101", "A,102"));
+
+                var name = "XAXX010101000_" + DateTime.Now.ToString("yyyyMMdd");
+                Assert.Equal(new[] { name + "-1.pdf", name + "-1.xml", name + ".pdf", name + ".xml" },
+                    env.Files(env.Out).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
+            }
+        }
     }
 }

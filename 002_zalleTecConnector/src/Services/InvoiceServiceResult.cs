@@ -60,9 +60,9 @@ namespace zalleTec.Connector.Services {
 
                     IFileNameGenerator fng = new FileNameGenerator();
                     SetOutputFileFormat(fng, outputPathWithFormat, processor.ProcessingFile);
-                    // The generated path is computed once, so the XML and the PDF share one base
-                    // name and one sequence number.
-                    string generatedFilePath = fng.GenerateName(processor.ReceivedAt);
+                    // A free path is computed once, so an earlier invoice is never overwritten and
+                    // the XML and the PDF share one base name and one sequence number.
+                    string generatedFilePath = fng.GenerateName(processor.ReceivedAt, EnsureEnum.FileDoNotExists);
 
                     if(!Directory.Exists(Path.GetDirectoryName(generatedFilePath))) {
                         Directory.CreateDirectory(Path.GetDirectoryName(generatedFilePath));
