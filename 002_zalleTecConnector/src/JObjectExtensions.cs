@@ -78,11 +78,11 @@ namespace zalleTec.Connector
         }
 
         /// <summary>
-        /// Devolver la propiedad del tipo pedido, o uno nuevo vacío si no existe.
+        /// Devolver la propiedad del tipo pedido, o uno nuevo vacío si no existe ella o el objeto.
         /// </summary>
         public static T GetOrDefault<T>(this JObject json, string property) where T : JToken, new()
         {
-            return (json[property] as T) ?? new T();
+            return (json?[property] as T) ?? new T();
         }
     }
 }

@@ -20,11 +20,12 @@ namespace zalleTec.Tests
             "<Propiedad nombre=\"BranchId\">9</Propiedad></Ajustes></Procesador>";
         static readonly string Catalog = Path.Combine(Factory_TS.CUSTOM_CONFIG_DIR, "dalbero_catalogo.txt");
 
-        // Dalbero reads its catalog once per process, so it is in place before any test runs.
+        // Dalbero reads its catalog once per process, so it is in place before any test runs. The
+        // payrolls sent have no Incapacidades node, though the catalog has a section for them.
         public CustomerProcessorsPart2Tests()
         {
             Directory.CreateDirectory(Factory_TS.CUSTOM_CONFIG_DIR);
-            File.WriteAllText(Catalog, "TIPO_PERCEPCION:\nSUELDO|001\nCONCEPTO_PERCEPCION:\n001|Sueldos\n");
+            File.WriteAllText(Catalog, "TIPO_PERCEPCION:\nSUELDO|001\nCONCEPTO_PERCEPCION:\n001|Sueldos\nTIPO_INCAPACIDAD:\nENF|02\n");
         }
         public void Dispose() { File.Delete(Catalog); }
 
