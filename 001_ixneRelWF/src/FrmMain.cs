@@ -367,7 +367,12 @@ namespace ixneRel.WF
             SystemStartOptionsEnum startOps = (SystemStartOptionsEnum)Settings.Default.SystemStartOptions;
             // SystemStartOptions is a bit set, so minimizing and running on start can both apply.
             if ((startOps & SystemStartOptionsEnum.StartMinimized) == SystemStartOptionsEnum.StartMinimized)
+            {
                 WindowState = FormWindowState.Minimized;
+                // Mono drops the minimize request made in Shown, so the window is hidden to the
+                // tray here as FrmMain_Resize does.
+                Hide();
+            }
             if ((startOps & SystemStartOptionsEnum.AutoRun) == SystemStartOptionsEnum.AutoRun)
                 Start();
         }
