@@ -703,10 +703,6 @@ namespace ixneRel.WF
                 return;
             }
 
-            // DISABLED turns off success notices only. Errors follow ErrorScreenNotif separately.
-            if (Settings.Default.SuccessScreenNotif == (int)ScreenNotificationEnum.None)
-                return;
-
             //Creating Presenter
             IServiceResultPresenter presenter = ServiceResultPresenterFactory.CreatePresenter(this, result, log);
             presenter.DoPresentation();
