@@ -307,34 +307,32 @@ namespace StampingService
                 w.WriteStartElement("nomina12", "Deducciones", NsNomina);
                 Attr(w, "TotalOtrasDeducciones", Money(n.TotalDeducciones - isr));
                 if (isr > 0) Attr(w, "TotalImpuestosRetenidos", Money(isr));
-                foreach (var d in n.Deducciones)
-                {
-                    w.WriteStartElement("nomina12", "Deduccion", NsNomina);
-                    Attr(w, "TipoDeduccion", d.Tipo);
-                    Attr(w, "Clave", d.Clave);
-                    Attr(w, "Concepto", d.Concepto);
-                    Attr(w, "Importe", Money(d.Importe));
-                    w.WriteEndElement();
-                }
+                WritePayrollItems(w, "Deduccion", "TipoDeduccion", n.Deducciones);
                 w.WriteEndElement();
             }
 
             if (n.OtrosPagos.Count > 0)
             {
                 w.WriteStartElement("nomina12", "OtrosPagos", NsNomina);
-                foreach (var o in n.OtrosPagos)
-                {
-                    w.WriteStartElement("nomina12", "OtroPago", NsNomina);
-                    Attr(w, "TipoOtroPago", o.Tipo);
-                    Attr(w, "Clave", o.Clave);
-                    Attr(w, "Concepto", o.Concepto);
-                    Attr(w, "Importe", Money(o.Importe));
-                    w.WriteEndElement();
-                }
+                WritePayrollItems(w, "OtroPago", "TipoOtroPago", n.OtrosPagos);
                 w.WriteEndElement();
             }
 
             w.WriteEndElement(); // Nomina
+        }
+
+        /// <summary>Deductions and other payments: type, key, concept and one amount each.</summary>
+        static void WritePayrollItems(XmlWriter w, string itemName, string typeAttr, List<PayrollItem> items)
+        {
+            foreach (var i in items)
+            {
+                w.WriteStartElement("nomina12", itemName, NsNomina);
+                Attr(w, typeAttr, i.Tipo);
+                Attr(w, "Clave", i.Clave);
+                Attr(w, "Concepto", i.Concepto);
+                Attr(w, "Importe", Money(i.Importe));
+                w.WriteEndElement();
+            }
         }
     }
 }
