@@ -41,8 +41,8 @@ namespace zalleTec.Tests
             using (var smtp = new Smtp())
             using (var env = Env(smtp, s => { s.SmtpServer2 = "127.0.0.1"; s.SmtpUser2 = "alterno@example.com"; s.SmtpPort2 = s.SmtpPort = portOk ? smtp.Port : Smtp.FreePort(); }))
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 var frm = new FrmSetup();
+                SynchronizationContext.SetSynchronizationContext(new FormContext(frm));
                 var flags = BindingFlags.NonPublic | BindingFlags.Instance;
                 var old = Application.OpenForms.Cast<Form>().Concat(new[] { frm }).ToList();
                 var seen = new List<Form>();
@@ -62,6 +62,7 @@ namespace zalleTec.Tests
                 typeof(FrmSetup).GetMethod("btnTestMail_Click", flags).Invoke(frm, new[] { typeof(FrmSetup).GetField(button, flags).GetValue(frm), EventArgs.Empty });
                 TestEnv.WaitFor(() => { Application.DoEvents(); return texts.Count == 2; });
                 timer.Stop();
+                SynchronizationContext.SetSynchronizationContext(null);
                 Assert.Equal(2, texts.Count);
                 Assert.Contains(texts, t => t.Contains(result));
                 if (portOk) Assert.Contains("Subject: Correo de prueba", smtp.WaitFor(1)[0]);
@@ -147,6 +148,17 @@ namespace zalleTec.Tests
                 var m = smtp.WaitFor(1)[0];
                 Assert.Contains("Subject: 1 factura(s) cancelada(s), 0 fallida(s)", m);
             }
+        }
+
+        /// <summary>
+        /// Posts to the form's own thread. Mono's WindowsFormsSynchronizationContext posts to the thread
+        /// that first created a control, and xUnit may have run an earlier test on another thread.
+        /// </summary>
+        sealed class FormContext : SynchronizationContext
+        {
+            readonly Control control;
+            public FormContext(Control control) { this.control = control; var handle = control.Handle; }
+            public override void Post(SendOrPostCallback d, object state) { control.BeginInvoke(d, new[] { state }); }
         }
 
         /// <summary>Only what SmtpClient needs; each message is its envelope recipients and data.</summary>
