@@ -268,9 +268,16 @@ namespace ixneRel.WF
             else {
                 MailMessage mail = new MailMessage();
                 string fromName = !string.IsNullOrWhiteSpace(Config.Settings.Default.CompanyName) ? Config.Settings.Default.CompanyName : Config.Settings.Default.AppName;
-                // The SMTP user is used as the sender address, so this throws if the user name is
-                // not a valid e-mail address.
-                mail.From = new MailAddress(smtpUser, fromName);
+                // The SMTP user is used as the sender address, so a user name that is not a valid
+                // e-mail address is reported as a configuration error.
+                try {
+                    mail.From = new MailAddress(smtpUser, fromName);
+                }
+                catch ( Exception ex ) when ( ex is FormatException || ex is ArgumentException ) {
+                    mail.Dispose();
+                    Program.ShowError( "El usuario del servidor debe ser una dirección de correo, pues se usa como remitente." );
+                    return;
+                }
                 mail.To.Add( targetEmail );
                 mail.Subject = string.Format( "Correo de prueba - {0}", Config.Settings.Default.AppName );
                 mail.IsBodyHtml = false;
@@ -283,9 +290,10 @@ namespace ixneRel.WF
                 smtp.EnableSsl = SMTP_SSL;
                 smtp.Credentials = new System.Net.NetworkCredential( smtpUser, smtpPass );
                 smtp.SendCompleted += new SendCompletedEventHandler( smtp_SendCompleted );
-                // The send is asynchronous; the result arrives in smtp_SendCompleted, and the
-                // message box below lets the user cancel while it is in progress.
-                smtp.SendAsync( mail, null );
+                // The send is asynchronous; the result arrives in smtp_SendCompleted, which disposes
+                // the message passed as the token, and the message box below lets the user cancel
+                // while it is in progress.
+                smtp.SendAsync( mail, mail );
 
                 if ( DialogResult.Cancel == Program.ShowOKCancelMessage(string.Format("El mensaje de prueba está siendo enviado a {0}.", targetEmail), MessageBoxIcon.Information) )
                     smtp.SendAsyncCancel();
@@ -296,6 +304,7 @@ namespace ixneRel.WF
         /// A cancelled send shows nothing; only errors and completed sends are reported.
         /// </summary>
         void smtp_SendCompleted( object sender, AsyncCompletedEventArgs e ) {
+            ( (MailMessage)e.UserState ).Dispose();
             if ( e.Error != null )
             {
                 Program.ShowError( "Ha ocurrido un error durante el envío del mensaje:\r\n'" + e.Error.Message + "'\r\nPor favor verifique los parámetros de conexión." );

@@ -28,13 +28,11 @@ namespace ixneRel.WF
         public static string EliminaAcentos(string texto)
         {
             // FormD splits accented letters into a base letter plus a combining mark, and the
-            // regex then drops the marks. For example, "Año 1" gives "Ano1". The return value
-            // joins the stripped text, the normalized text and whether normalizing changed
-            // nothing, separated by " | ".
+            // regex then drops the marks. For example, "Año 1" gives "Ano1".
             string textoNormalizado = texto.Normalize(NormalizationForm.FormD);
             string resultado = Regex.Replace(textoNormalizado, @"[^a-zA-Z0-9]", "");
 
-            return resultado + " | " + textoNormalizado + " | " + (textoNormalizado == texto).ToString();
+            return resultado;
         }
 
 

@@ -33,13 +33,15 @@ namespace zalleTec.Tests
         }
 
         [Theory]
-        [InlineData("btnTestMail", true, "Mensaje de prueba enviado")]
-        [InlineData("btnTestMail2", true, "Mensaje de prueba enviado")]
-        [InlineData("btnTestMail", false, "Ha ocurrido un error")]
-        public void SetupTestButtons_SendTestMessageAndShowResult(string button, bool portOk, string result)
+        [InlineData("btnTestMail", true, "Mensaje de prueba enviado", "alterno@example.com")]
+        [InlineData("btnTestMail2", true, "Mensaje de prueba enviado", "alterno@example.com")]
+        [InlineData("btnTestMail2", true, "El usuario del servidor debe ser", "alterno")] // a plain login: only the error box
+        [InlineData("btnTestMail", false, "Ha ocurrido un error", "alterno@example.com")]
+        public void SetupTestButtons_SendTestMessageAndShowResult(string button, bool portOk, string result, string user2)
         {
+            int boxes = user2.Contains("@") ? 2 : 1;
             using (var smtp = new Smtp())
-            using (var env = Env(smtp, s => { s.SmtpServer2 = "127.0.0.1"; s.SmtpUser2 = "alterno@example.com"; s.SmtpPort2 = s.SmtpPort = portOk ? smtp.Port : Smtp.FreePort(); }))
+            using (var env = Env(smtp, s => { s.SmtpServer2 = "127.0.0.1"; s.SmtpUser2 = user2; s.SmtpPort2 = s.SmtpPort = portOk ? smtp.Port : Smtp.FreePort(); }))
             {
                 var frm = new FrmSetup();
                 SynchronizationContext.SetSynchronizationContext(new FormContext(frm));
@@ -54,18 +56,18 @@ namespace zalleTec.Tests
                     foreach (var box in Application.OpenForms.Cast<Form>().Except(old).Reverse().ToList())
                     {
                         if (!seen.Contains(box)) { seen.Add(box); texts.Add((string)box.GetType().GetField("msgbox_text", flags).GetValue(box)); }
-                        if (seen.Count == 2 || ++ticks > 150) { box.DialogResult = DialogResult.OK; break; }
+                        if (seen.Count == boxes || ++ticks > 150) { box.DialogResult = DialogResult.OK; break; }
                     }
                 };
                 timer.Start();
                 typeof(FrmSetup).GetMethod("FrmSetup_Load", flags).Invoke(frm, new object[] { frm, EventArgs.Empty });
                 typeof(FrmSetup).GetMethod("btnTestMail_Click", flags).Invoke(frm, new[] { typeof(FrmSetup).GetField(button, flags).GetValue(frm), EventArgs.Empty });
-                TestEnv.WaitFor(() => { Application.DoEvents(); return texts.Count == 2; });
+                TestEnv.WaitFor(() => { Application.DoEvents(); return texts.Count == boxes; });
                 timer.Stop();
                 SynchronizationContext.SetSynchronizationContext(null);
-                Assert.Equal(2, texts.Count);
+                Assert.Equal(boxes, texts.Count);
                 Assert.Contains(texts, t => t.Contains(result));
-                if (portOk) Assert.Contains("Subject: Correo de prueba", smtp.WaitFor(1)[0]);
+                if (portOk && boxes == 2) Assert.Contains("Subject: Correo de prueba", smtp.WaitFor(1)[0]);
             }
         }
 
