@@ -212,7 +212,10 @@ namespace zalleTec.Connector
                 lock (objLocker)
                 {
                     if (ct.IsCancellationRequested)
+                    {
+                        if (fs != null) fs.Close();
                         return;
+                    }
 
                     if (fs != null)
                     {
@@ -237,13 +240,16 @@ namespace zalleTec.Connector
                             {
                                 Notifier.NotifyError(ex, log: null, isFatal: true);
                                 // Any processing exception is reported as critical and ends the
-                                // worker loop.
+                                // worker loop; the next queued file starts a new worker.
+                                Worker = null;
+                                Cts = null;
                                 break;
                             }
                         }
                         finally
                         {
                             processor = null;
+                            fs.Close();
                         }
                         #endregion
                     }

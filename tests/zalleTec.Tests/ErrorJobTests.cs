@@ -43,6 +43,26 @@ namespace zalleTec.Tests
             }
         }
 
+        [Fact]
+        public void MissingLogFolder_IsFatal_AndTheNextQueuedFileIsStillProcessed()
+        {
+            using (var env = new TestEnv())
+            {
+                Factory_TS.GetLogWriter().LogDir = Path.Combine(env.Root, "sin-trazas");
+                var facade = new ProcessorFacade_TS();
+                var bad = Path.Combine(env.In, "malo.csv");
+                File.WriteAllText(bad, Rejected);
+                facade.ProcessFile(bad);
+                TestEnv.WaitFor(() => env.Errors.OfType<DirectoryNotFoundException>().Count() >= 2);
+                var good = Path.Combine(env.In, "f.csv");
+                File.WriteAllText(good, Invoice);
+                facade.ProcessFile(good);
+                TestEnv.WaitFor(() => !File.Exists(good), 10);
+                Assert.False(File.Exists(good));
+                Assert.NotEmpty(env.Files(env.Out));
+            }
+        }
+
         [Theory]
         [InlineData("mala", "", false, false)]   // configured credentials rejected: fatal, file kept for retry
         [InlineData("demo", "mala", true, true)] // credentials from the file rejected: permanent
