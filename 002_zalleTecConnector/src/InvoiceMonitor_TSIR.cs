@@ -40,12 +40,14 @@ namespace zalleTec.Connector
 
         /// <summary>
         /// Returns immediately. Files already waiting are processed on a worker task, so Running is
-        /// raised only after that backlog is done.
+        /// raised only after that backlog is done. A start that fails, for example on a missing
+        /// folder, is reported as a fatal error.
         /// </summary>
         public void StartAsync()
         {
             Factory_TS.Initialize(); //Actualiza los tipos de servicios y sus configuraciones
-            Task.Factory.StartNew(() => DoStart(true));
+            Task.Factory.StartNew(() => DoStart(true))
+                .ContinueWith(t => Notifier.NotifyError(t.Exception.InnerException, null, true), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         public void StopAsync()

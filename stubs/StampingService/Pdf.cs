@@ -1,8 +1,6 @@
 // Stand-in for the remote stamping web service, written from what the connector sends and reads.
 // This file renders the small PDF returned in pdfBase64: a hand-written PDF 1.4 with one page of
-// text lines. It is kept to 7-bit ASCII, so the connector's InvoiceServiceResult.PdfData (the
-// decoded bytes as a string through Encoding.Default) reads the same under every code page; the
-// file itself is written from the bytes as received.
+// text lines, kept to 7-bit ASCII. The connector writes the file from the bytes as received.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

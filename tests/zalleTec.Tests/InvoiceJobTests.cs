@@ -49,6 +49,13 @@ namespace zalleTec.Tests
                 Assert.Equal(MonitorStatusEnum.Stopped, status);
                 Assert.Equal(4, env.Files(env.Out).Length);
                 Assert.Equal(new[] { "nota.ignoreme" }, env.Files(env.In).Select(Path.GetFileName));
+
+                // A start on a missing cancellation folder is reported, not lost on the task.
+                Directory.Delete(env.Cancel);
+                monitor.StartAsync();
+                TestEnv.WaitFor(() => env.Errors.Count > 0);
+                monitor.StopAsync();
+                Assert.NotEmpty(env.Errors);
             }
         }
 

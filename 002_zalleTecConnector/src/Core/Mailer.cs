@@ -121,9 +121,10 @@ namespace zalleTec.Connector.Core
             smtp.EnableSsl = Settings.Default.SmtpSSL;
             smtp.Credentials = new NetworkCredential(Settings.Default.SmtpUser, Settings.Default.SmtpPassword);
 
-            // Completion handler for the primary server. The message is disposed only in this
-            // handler, after the last attempt, because the same instance may be resent through the
-            // backup server. Callers must not touch the message after calling SendAsyncMail.
+            // Completion handler for the primary server. Each client is disposed once its send is
+            // done. The message is disposed only in this handler, after the last attempt, because
+            // the same instance may be resent through the backup server. Callers must not touch
+            // the message after calling SendAsyncMail.
             smtp.SendCompleted += (sender, e) =>
             {
                 // Arguments are built only when a callback exists and are read only inside the
@@ -155,6 +156,7 @@ namespace zalleTec.Connector.Core
                             callback(this, resultArgs);
                         }
                         msg.Dispose();
+                        smtp2.Dispose();
                     };
                     // The backup send reuses the caller's message and user token, so the callback
                     // sees the same token whichever server finished.
@@ -166,6 +168,7 @@ namespace zalleTec.Connector.Core
                         callback(this, resultArgs);
                     msg.Dispose();
                 }
+                smtp.Dispose();
             };
             // Returns right away. The result, including any retry, reaches the caller only through
             // the callback.

@@ -124,8 +124,11 @@ namespace zalleTec.Connector.Logs
                 if (log != null)
                 {
                     // If AutoOpenLogStream is false and no stream is open, LogStream returns null
-                    // and this line throws NullReferenceException.
-                    LogStream.WriteLine(log.ToString());
+                    // and nothing is written. With AutoCloseLogStream on, the stream is closed
+                    // again after each write.
+                    LogStream?.WriteLine(log.ToString());
+                    if (AutoCloseLogStream)
+                        CloseLogStream();
                 }
             }
         }

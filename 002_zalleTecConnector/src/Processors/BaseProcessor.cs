@@ -190,7 +190,7 @@ namespace zalleTec.Connector.Processors
                                 throw new Exception(string.Format("Unknown processon context '{0}'", Context));
                         }
                         //quita la parte de directorio en común entre el directorio principal y la ruta del archivo que se está procesando para preservar el ára del input directory
-                        innerDir = Path.GetDirectoryName(ProcessingFile).Remove(0, monDir.Length);
+                        innerDir = Path.GetDirectoryName(ProcessingFile).Remove(0, monDir.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length);
                         //quita la barra inicial en caso de que exista
                         if (innerDir.Length > 0) innerDir = innerDir.Remove(0, 1);
                     }

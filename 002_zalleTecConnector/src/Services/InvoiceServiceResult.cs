@@ -29,8 +29,9 @@ namespace zalleTec.Connector.Services {
                 // ignored once pdfData holds a value.
                 if(string.IsNullOrEmpty(pdfData) && !string.IsNullOrEmpty(PdfBase64Data)) {
                     byte[] pdfBytes = Convert.FromBase64String(this.PdfBase64Data);
-                    // The bytes become a string through the system ANSI code page.
-                    pdfData = Encoding.Default.GetString(pdfBytes);
+                    // The bytes become a string through ISO-8859-1, one char per byte, so no
+                    // byte of the PDF is lost whatever the system code page is.
+                    pdfData = Encoding.GetEncoding(28591).GetString(pdfBytes);
                 }
 
                 return pdfData;
@@ -76,7 +77,7 @@ namespace zalleTec.Connector.Services {
 
                     if(HasPdf) {
                         // Preparar el nombre del PDF cambiando la extensión del XML
-                        outputFilePath = generatedFilePath.Replace(".xml", ".pdf");
+                        outputFilePath = Path.ChangeExtension(generatedFilePath, ".pdf");
                         File.WriteAllBytes(outputFilePath, Convert.FromBase64String(this.PdfBase64Data));
                         processor.Logger.CurrentLog.PdfFile = outputFilePath;
                     }

@@ -367,7 +367,7 @@ namespace zalleTec.Connector.Services
             IList<TicketTypesEnum> ticTypes = GetSupportedTicketTypes();
 
             if (ticTypes.Contains(ticType)) log.TicketType = ticType;
-            else throw new Exception(string.Format("Unsupported ticket type {0} for service proxy {1}", log.TicketType, this.GetType().Name));
+            else throw new Exception(string.Format("Unsupported ticket type {0} for service proxy {1}", ticType, this.GetType().Name));
 
             // Establecer datos default
             SetMissingSettings(queryObj, cfg);
