@@ -188,7 +188,7 @@ namespace zalleTec.Utilities.Names
             this.SequenceSeparator = "-";
 
             //formato di generazione file: 
-            //nomeData.nome(numeroSequenza).estensione
+            //nomeData.(nome)-numeroSequenza.estensione
             this.FileNameFormat = String.Format("{0}{1}({2}){3}{4}{5}", DATE_WILDCARD, DATE_SEPARATOR_WILDCARD, 
                 BASE_NAME_WILDCARD, SEQUENCE_SEPARATOR_WILDCARD, SEQUENCE_WILDCARD, EXTENSION_WILDCARD);
         }
