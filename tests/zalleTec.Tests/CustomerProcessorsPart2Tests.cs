@@ -57,7 +57,7 @@ namespace zalleTec.Tests
             "<cfdi:Receptor rfc=\"XAXX010101000\"/><cfdi:Conceptos><cfdi:Concepto cantidad=\"2\" valorUnitario=\"150\"/>" +
             "</cfdi:Conceptos></cfdi:Comprobante>";
 
-        static JObject Parse(string file, string content)
+        internal static JObject Parse(string file, string content)
         {
             var proc = (BaseStandardCfdfProcessor)Factory_TS.CreateProcessorForFile(file, ProcessorContext.Invoice);
             proc.ProcessingFileStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(content));

@@ -65,6 +65,10 @@ namespace zalleTec.Tests
         [InlineData("", "f33.csv", "Serie,folio_interno\nF,201\nRfc,Nombre,UsoCFDI\nXAXX010101000,Cliente,G03\n" +
             "ClaveProdServ,Cantidad,Descripcion,ValorUnitario\n43232408,3,USB,100\ntipo_impuesto,Base,Impuesto,TipoFactor,TasaOCuota,Importe\n" +
             "traslado,300,002,Tasa,0.16,48\nTipoProceso\nOrdinario\n", "F201", 2)]
+        // 3.3: a description with an ellipsis and a semicolon is one value
+        [InlineData("", "f33d.csv", "Serie,folio_interno\nF,202\nRfc,Nombre,UsoCFDI\nXAXX010101000,Cliente,G03\n" +
+            "ClaveProdServ,Cantidad,Descripcion,ValorUnitario\n43232408,3,Cable... 2 m; negro,100\ntipo_impuesto,Base,Impuesto,TipoFactor,TasaOCuota,Importe\n" +
+            "traslado,300,002,Tasa,0.16,48\n", "F202", 2, "conceptos[0].Descripcion", "Cable... 2 m; negro")]
         [InlineData("", "nomina.csv", "Serie,folio_interno\nN,5\nNumEmpleado,rfc,nombre\nE01,XEXX010101000,Juan\n" +
             "Cantidad,Descripcion,ValorUnitario\n1,Pago,5000\nTipoPercepcion,Clave,Concepto,ImporteGravado,ImporteExento,column1\n001,P1,Sueldo,5000,0,\n", "N5", 2)]
         // a receipt's reply is not saved
@@ -74,7 +78,8 @@ namespace zalleTec.Tests
         [InlineData("<Procesador id=\"standard-cfdf-cfd22\" />", "cfd22.xml", "version=\"2.2\"", "X32", 2)]
         [InlineData("<Procesador id=\"standard-cfdf-cfd32\" /><Procesador id=\"standard-portal-cfd32\" regExp=\"(?i).*\\.portal\\.xml$\" />",
             "f.portal.xml", "version=\"3.2\"", "X32", 1)]
-        public void StandardProcessor_StampsAndFilesTheInput(string cgf, string name, string content, string serieFolio, int outputs)
+        public void StandardProcessor_StampsAndFilesTheInput(string cgf, string name, string content, string serieFolio, int outputs,
+            string path = null, string value = null)
         {
             using (var env = cgf == "" ? new TestEnv() : new TestEnv(cgf))
             {
@@ -85,6 +90,8 @@ namespace zalleTec.Tests
                 Assert.Equal(outputs, env.Files(env.Out).Length);
                 if (serieFolio != null) Assert.Contains("(" + serieFolio + ")", env.Files(env.Out)[0]);
                 Assert.Contains("|OK|", env.LogText());
+                // the request as parsed from the file
+                if (path != null) Assert.Equal(value, (string)CustomerProcessorsPart2Tests.Parse(name, content).SelectToken(path));
             }
         }
 

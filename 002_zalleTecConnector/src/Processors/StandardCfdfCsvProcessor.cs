@@ -16,6 +16,10 @@ namespace zalleTec.Connector.Processors
     [Processor("standard-cfdf-csv", @"(?i).*\.csv$", false, ProcessorPriority.Standard, ProcessorContext.Invoice)]
     public class StandardCfdfCsvProcessor : BaseStandardCfdfProcessor
     {
+        // Joins the cells of the 3.3 header/body lines; a control character that CSV text does
+        // not hold, so a value with ";" or "," stays one cell.
+        private const char DataLineSeparator = '\u001F';
+
         /// <summary>
         /// The steps must run in this order. Extra-data and metadata columns are only moved out
         /// after all "datos_factura" and concept fields have been read.
@@ -301,17 +305,19 @@ namespace zalleTec.Connector.Processors
                 string headerLine = reader.ReadLine();
 
                 ///solucion provisional por comillas o saltos de linea dentro del archivo
-                if((headerLine != null)&&(headerLine.Contains("...")))
+                // Only a line that ends with "..." goes on in the next line, so an ellipsis inside
+                // a value is kept.
+                if((headerLine != null)&&(headerLine.EndsWith("...")))
                 {
-                    headerLine = headerLine.Replace("...", "");
+                    headerLine = headerLine.Substring(0, headerLine.Length - 3);
                     headerLine += reader.ReadLine();
                 }
 
                 string bodyLine = reader.ReadLine();
                 
-                if ((bodyLine != null) && (bodyLine.Contains("...")))
+                if ((bodyLine != null) && (bodyLine.EndsWith("...")))
                 {
-                    bodyLine = bodyLine.Replace("...", "");
+                    bodyLine = bodyLine.Substring(0, bodyLine.Length - 3);
                     bodyLine += reader.ReadLine();
                 }
 
@@ -504,15 +510,14 @@ namespace zalleTec.Connector.Processors
                     bodyList.Insert(0, "CfdiRelacionados");
                 }
 
-                // Each header/body pair is stored as two ";"-joined strings: first the header,
-                // starting with "indicador", then the body, starting with its tag. The loaders
-                // rely on this pairing. A value that itself contains ";" shifts every later
-                // column.
+                // Each header/body pair is stored as two DataLineSeparator-joined strings: first
+                // the header, starting with "indicador", then the body, starting with its tag. The
+                // loaders rely on this pairing.
                 if (headerList.Count > 0)
                 {
                     headerList.Insert(0, "indicador");
-                    dataLines.Add(string.Join(";", headerList));
-                    dataLines.Add(string.Join(";", bodyList));
+                    dataLines.Add(string.Join(DataLineSeparator.ToString(), headerList));
+                    dataLines.Add(string.Join(DataLineSeparator.ToString(), bodyList));
                 }
             }
 
@@ -536,7 +541,7 @@ namespace zalleTec.Connector.Processors
 
             foreach (var lin in lines)
             {
-                var items = lin.Split(';');
+                var items = lin.Split(DataLineSeparator);
                 switch (items.First())
                 {
                     case "indicador":
@@ -600,7 +605,7 @@ namespace zalleTec.Connector.Processors
 
             foreach (var lin in lines)
             {
-                var items = lin.Split(';');
+                var items = lin.Split(DataLineSeparator);
                 switch (items.First())
                 {
                     case "indicador":
@@ -661,7 +666,7 @@ namespace zalleTec.Connector.Processors
             //iteracion en busqueda de lineas del comercio exterior
             foreach (var lin in lines)
             {
-                var items = lin.Split(';');
+                var items = lin.Split(DataLineSeparator);
                 switch (items.First())
                 {
                     case "indicador":
@@ -825,7 +830,7 @@ namespace zalleTec.Connector.Processors
 
             foreach (var lin in lines)
             {
-                var items = lin.Split(';');
+                var items = lin.Split(DataLineSeparator);
                 switch (items.First())
                 {
                     case "indicador":
@@ -1021,7 +1026,7 @@ namespace zalleTec.Connector.Processors
 
             foreach (var lin in lines)
             {
-                var items = lin.Split(';');
+                var items = lin.Split(DataLineSeparator);
                 switch (items.First())
                 {
                     case "indicador":
@@ -1082,7 +1087,7 @@ namespace zalleTec.Connector.Processors
 
             foreach (var lin in lines)
             {
-                var items = lin.Split(';');
+                var items = lin.Split(DataLineSeparator);
                 switch (items.First())
                 {
                     case "indicador":
@@ -1204,7 +1209,7 @@ namespace zalleTec.Connector.Processors
 
             foreach (var lin in lines)
             {
-                var items = lin.Split(';'); 
+                var items = lin.Split(DataLineSeparator); 
                 switch (items.First())
                 {
                     case "indicador":
