@@ -69,6 +69,11 @@ namespace zalleTec.Tests
         [InlineData("", "f33d.csv", "Serie,folio_interno\nF,202\nRfc,Nombre,UsoCFDI\nXAXX010101000,Cliente,G03\n" +
             "ClaveProdServ,Cantidad,Descripcion,ValorUnitario\n43232408,3,Cable... 2 m; negro,100\ntipo_impuesto,Base,Impuesto,TipoFactor,TasaOCuota,Importe\n" +
             "traslado,300,002,Tasa,0.16,48\n", "F202", 2, "conceptos[0].Descripcion", "Cable... 2 m; negro")]
+        // 3.3: document taxes that are only withholdings, and two related documents
+        [InlineData("", "f33r.csv", "Serie,folio_interno\nF,203\nRfc,Nombre,UsoCFDI\nXAXX010101000,Cliente,G03\n" +
+            "ClaveProdServ,Cantidad,Descripcion,ValorUnitario\n80101500,1,Asesoria,1000\ntipo_impuesto,Base,Impuesto,TipoFactor,TasaOCuota,Importe\n" +
+            "retencion,1000,001,Tasa,0.10,100\nTotalImpuestosRetenidos\n100\ntipo_impuesto,Impuesto,Importe\nretencion,001,100\n" +
+            "TipoRelacion,UUID\n04,UUID-1\nTipoRelacion,UUID\n04,UUID-2\n", "F203", 2, "datos_factura.Impuestos.Retenciones[0].Importe", "100")]
         [InlineData("", "nomina.csv", "Serie,folio_interno\nN,5\nNumEmpleado,rfc,nombre\nE01,XEXX010101000,Juan\n" +
             "Cantidad,Descripcion,ValorUnitario\n1,Pago,5000\nTipoPercepcion,Clave,Concepto,ImporteGravado,ImporteExento,column1\n001,P1,Sueldo,5000,0,\n", "N5", 2)]
         // a receipt's reply is not saved

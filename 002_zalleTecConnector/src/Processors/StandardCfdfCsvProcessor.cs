@@ -364,8 +364,8 @@ namespace zalleTec.Connector.Processors
                     // the first cell.
                     if(bodyList[0] == "traslado")
                     {
-                        // Tax lines that come before the "TotalImpuestosTrasladados" line belong
-                        // to the last concept; tax lines after it belong to the document-level
+                        // Tax lines that come before the document totals line belong to the
+                        // last concept; tax lines after it belong to the document-level
                         // Impuestos node. The order of lines in the file therefore decides where
                         // each tax goes.
                         if (trasladosFirst)
@@ -394,7 +394,10 @@ namespace zalleTec.Connector.Processors
                     bodyList.Insert(0, "Parte");
                 }
                 //Complemento Impuesto Nodo Traslados
-                else if (headerList.Contains("TotalImpuestosTrasladados"))
+                // Totals of withholdings alone come after the concepts' withholding lines; payroll
+                // deductions, which also carry TotalImpuestosRetenidos, have no such lines before.
+                else if (headerList.Contains("TotalImpuestosTrasladados") || (headerList.Contains("TotalImpuestosRetenidos") &&
+                    dataLines.Exists(line => line.StartsWith("concepto_Retenciones"))))
                 {
                     bodyList.Insert(0, "Impuestos");
                     trasladosFirst = false;
@@ -1095,7 +1098,7 @@ namespace zalleTec.Connector.Processors
                         break;
                     case "CfdiRelacionados":
                         bodyCdir = new List<string>(items);
-                        datacfdiRel.Add(headerCfdir[1], bodyCdir[1]);
+                        datacfdiRel[headerCfdir[1]] = bodyCdir[1];
 
                         bodyCdir = new List<string>(items);
                         JObject tempCrls = new JObject();
@@ -1103,7 +1106,7 @@ namespace zalleTec.Connector.Processors
                         if (tempCrls.HasValues)
                         {
                             // Only the first related document is kept. A later line of this kind
-                            // adds its column-1 key again, which makes Add throw on the duplicate.
+                            // sets its column-1 key again, to its own value.
                             if (datacfdiRel["CfdiRelacionado"] == null)
                                 datacfdiRel["CfdiRelacionado"] = new JObject(tempCrls);
                         }
