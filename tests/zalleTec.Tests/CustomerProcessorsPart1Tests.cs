@@ -64,10 +64,11 @@ namespace zalleTec.Tests
         [Fact]
         public void InmCsv_ReadsEveryPerceptionBlockAtItsOffset()
         {
-            using (var env = new TestEnv(Reg("standard-inm-csv-processor", null)))
+            // A setting that is not a property of the processor goes into the request as it is.
+            using (var env = new TestEnv(Reg("standard-inm-csv-processor", null, "<Ajustes><Propiedad nombre=\"getPdf\">0</Propiedad></Ajustes>")))
             {
                 env.Drop("n.inm", Inm(InmGroups));
-                var xml = File.ReadAllText(Assert.Single(env.Files(env.Out), f => f.EndsWith(".xml")));
+                var xml = File.ReadAllText(Assert.Single(env.Files(env.Out)));
                 Assert.Contains("Clave=\"P019\"", xml);
                 Assert.Contains("NumEmpleado=\"5\"", xml);
             }

@@ -50,7 +50,11 @@ namespace zalleTec.Connector.Processors
             getTopHeaders(mainStream.ReadLine(),out topHeader);
             // The second line is read only to move past it. Its content is never used.
             mainStream.ReadLine();
-            processData(mainStream.ReadLine(),out result, topHeader);
+            // The receipt is merged into the result, so the values set by CreateResultObject stay
+            // and its concept goes into the conceptos array added above.
+            JObject receipt;
+            processData(mainStream.ReadLine(),out receipt, topHeader);
+            result.Merge(receipt);
         }
 
         /// <summary>
