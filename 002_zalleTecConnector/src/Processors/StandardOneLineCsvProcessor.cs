@@ -126,6 +126,8 @@ namespace zalleTec.Connector.Processors
             resultado["map_percepciones"] = map_percepciones; //Mapeo de parámetros que se mandan
             resultado["map_deducciones"] = map_deducciones;
             resultado["map_otrospagos"] = map_otrospagos;
+            resultado["map_horas_extra"] = map_horas_extra;
+            resultado["map_child_percepciones_separacion"] = map_child_percepciones_separacion;
             resultado["map_child_percepciones"] = map_child_percepciones;
             resultado["map_child_deducciones"] = map_child_deducciones;
             resultado["map_child_otrospagos"] = map_child_otrospagos;
