@@ -126,6 +126,10 @@ namespace zalleTec.Tests
                 Assert.Single(env.Files(env.In), f => f.Contains("_p2_n22"));
                 Assert.Equal(exempt, (string)part.SelectToken("nomina.percepciones[0].ImporteExentoPercepcion"));
                 Assert.Contains(env.Files(env.Orig), f => f.EndsWith("p_exe.ignoreme"));
+                // A group that fails is skipped alone: the next employee's group is still written.
+                File.WriteAllText(Path.Combine(env.In, "q_exe.ignoreme"), "NumEmpleado,ImporteExentoPercepcion\n");
+                env.Drop("q" + Path.GetExtension(file), string.Format(Payroll, 23).Replace("-50.00,", ",") + string.Format(Payroll, 24));
+                Assert.Single(env.Files(env.In), f => f.Contains("q_p2_n24"));
             }
         }
 

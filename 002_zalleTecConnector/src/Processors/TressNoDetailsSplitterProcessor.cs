@@ -256,8 +256,9 @@ namespace zalleTec.Connector.Processors
                         err.Message, err.ToString(), this.fileCount
                     ).Replace("\n", "").Replace("\r", ""));
 
-                    // lines is not reset on this path. That is harmless only because the caller
-                    // replaces its list with a new one after this call.
+                    // lines is reset here too, so the next group does not start with the failed
+                    // one's lines.
+                    lines = new List<string>();
                     return;
                 }
 
