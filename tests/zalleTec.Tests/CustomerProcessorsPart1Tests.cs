@@ -13,8 +13,8 @@ namespace zalleTec.Tests
             "Cantidad,Descripcion,ValorUnitario\n1,Tornillo,100.00\n2,Tuerca,50.00\n";
         const string Payroll = "Serie,folio_interno\nN,{0}\nNumEmpleado,rfc,nombre\n{0},XEXX010101000,Empleado\n" +
             "Cantidad,Descripcion,ValorUnitario\n1,Nomina,1500.00\n" +
-            "TipoPercepcion,ClavePercepcion,ImporteGravadoPercepcion,column1,TipoDeduccion,ClaveDeduccion,ImporteGravadoDeduccion,column2\n" +
-            "P-001,001,1000.00,,D-002,002,100.00,\nP-019,019,500.00,,D-053,53,-50.00,\n";
+            "TipoPercepcion,ClavePercepcion,ImporteGravadoPercepcion,column1,TipoDeduccion,ClaveDeduccion,ImporteGravadoDeduccion,ImporteExentoDeduccion,column2\n" +
+            "P-001,001,1000.00,,D-002,002,100.00,,\nP-019,019,500.00,,D-053,53,-50.00,-5.00,\n";
         const string Split = "<Ajustes><Propiedad nombre=\"SplitRegex\">^Serie,</Propiedad><Propiedad nombre=\"OutputExtension\">{0}</Propiedad>{1}</Ajustes>";
         const string Complement = "<Propiedad nombre=\"ComplementSuffix\">_exe.ignoreme</Propiedad>";
 
@@ -114,9 +114,9 @@ namespace zalleTec.Tests
         }
 
         [Theory]
-        [InlineData("tressnodetails-splitter", "p.tnd", null)]
-        [InlineData("valnevan-splitter", "p.inkt", "10.00")]
-        public void PayrollSplitters_WriteOneRequestPerEmployeeWithTheComplement(string id, string file, string exempt)
+        [InlineData("tressnodetails-splitter", "p.tnd", null, null)]
+        [InlineData("valnevan-splitter", "p.inkt", "10.00", "5.00")]
+        public void PayrollSplitters_WriteOneRequestPerEmployeeWithTheComplement(string id, string file, string exempt, string subsidyExempt)
         {
             using (var env = new TestEnv(Reg(id, null, string.Format(Split, ".json", Complement))))
             {
@@ -125,6 +125,8 @@ namespace zalleTec.Tests
                 var part = JObject.Parse(File.ReadAllText(Assert.Single(env.Files(env.In), f => f.Contains("_p1_n21"))));
                 Assert.Single(env.Files(env.In), f => f.Contains("_p2_n22"));
                 Assert.Equal(exempt, (string)part.SelectToken("nomina.percepciones[0].ImporteExentoPercepcion"));
+                // The key-53 deduction becomes a perception that keeps its exempt amount.
+                Assert.Equal(subsidyExempt, (string)part.SelectToken("nomina.percepciones[2].ImporteExentoPercepcion"));
                 Assert.Contains(env.Files(env.Orig), f => f.EndsWith("p_exe.ignoreme"));
                 // A group that fails is skipped alone: the next employee's group is still written.
                 File.WriteAllText(Path.Combine(env.In, "q_exe.ignoreme"), "NumEmpleado,ImporteExentoPercepcion\n");

@@ -222,9 +222,10 @@ namespace zalleTec.Connector.Processors
 
       foreach (JObject samePerc in deductions.ToList())
       {
-        // Every deduction's exempt amount is set to 0 here, so a converted key-53 entry gets an
-        // exempt amount of "0".
-        samePerc["ImporteExentoDeduccion"] = 0;
+        // Every deduction's exempt amount is set to 0 here, except a key-53 entry that has one,
+        // so the converted perception keeps its own exempt amount.
+        if ((samePerc["ClaveDeduccion"] ?? "").ToString() != "53" || samePerc["ImporteExentoDeduccion"] == null)
+          samePerc["ImporteExentoDeduccion"] = 0;
         // Deductions with key "53" are moved into perceptions, with the minus sign removed from
         // the amounts.
         if ((samePerc["ClaveDeduccion"] ?? "").ToString() == "53")
