@@ -153,6 +153,13 @@ namespace zalleTec.Tests
                 Assert.All(parts, p => Assert.EndsWith(".json", p));
                 foreach (var part in parts) env.Drop(Path.GetFileName(part), File.ReadAllText(part));
                 Assert.Equal(2, env.Service.Stamps.Count(s => s.IsPayroll));
+                // A part that cannot be written (here its name is too long) sends the spreadsheet to the error store.
+                path = Path.Combine(env.In, new string('n', 245) + ".xlsx");
+                File.Copy(Directory.GetFiles(env.Orig, "*.xlsx").Single(), path);
+                new ProcessorFacade_TS().ProcessFile(path, DateTime.Now, ProcessorContext.Invoice);
+                TestEnv.WaitFor(() => !File.Exists(path));
+                Assert.Single(env.Files(env.Err));
+                Assert.Contains("(InvoiceFormatException)Formato incorrecto. <= (PathTooLongException)", env.LogText());
             }
         }
 

@@ -99,7 +99,10 @@ namespace zalleTec.Connector.Processors
             catch (IOException ioEx)
             {
                 Console.WriteLine(ioEx.ToString());
-                Console.ReadKey();
+                // The document is closed and the error passed on, so the file goes to the error
+                // store as with the other splitters.
+                if (document != null) document.CloseWithoutSaving();
+                throw;
             }
         }
 
