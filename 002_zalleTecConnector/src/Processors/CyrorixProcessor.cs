@@ -45,6 +45,8 @@ namespace zalleTec.Connector.Processors
         internal override JObject ParseFile(IDictionary<string, object> parameters)
         {
             basePath = Path.Combine(Path.GetDirectoryName(ProcessingFile), Path.GetFileNameWithoutExtension(ProcessingFile));
+            // The instance is shared, so part numbers start again at 1 for each spreadsheet.
+            fileCount = 0;
             parsearArchivo();
             return null;
         }
