@@ -76,7 +76,9 @@ namespace zalleTec.Connector.Processors
                 // the header row truncates the columns.
                 while (!string.IsNullOrWhiteSpace(aux = document.GetCellValueAsString(i, j++))){ campos.Add(aux.Trim()); }
                 numcampos = campos.Count;
-                temp = String.Join("|", campos.ToArray());
+                // Cells are joined with the unit separator, which cell text cannot hold, so a '|'
+                // in a header or value stays in its own cell.
+                temp = String.Join("\u001F", campos.ToArray());
 
                 // Cargar valores
                 while (!(string.IsNullOrWhiteSpace(document.GetCellValueAsString(++i, 1))))
@@ -87,7 +89,7 @@ namespace zalleTec.Connector.Processors
                     // Each flushed batch is exactly header plus one row, which ParseLines relies
                     // on via lineas[0] and lineas[1].
                     lineas.Add(temp);
-                    lineas.Add(String.Join("|",valores.ToArray()));
+                    lineas.Add(String.Join("\u001F",valores.ToArray()));
                     Flush(lineas);
                     valores.Clear();
                 }
@@ -134,8 +136,8 @@ namespace zalleTec.Connector.Processors
             // One payroll-stamping request per row; header names become keys of the "nomina"
             // object.
             JObject json = new JObject();
-            List<string> indicadores = new List<string>(lineas[0].Split('|'));
-            List<string> info = new List<string>(lineas[1].Split('|'));
+            List<string> indicadores = new List<string>(lineas[0].Split('\u001F'));
+            List<string> info = new List<string>(lineas[1].Split('\u001F'));
 
             //Asignar metodo
             json["method"] = "nomina2cfdi";
