@@ -236,6 +236,9 @@ namespace zalleTec.Connector.Processors
           replacementPerc.SetNonEmptyValue("ConceptoPercepcion", samePerc["ConceptoDeduccion"], excludeIfEmpty: true);
           replacementPerc.SetNonEmptyValue("ImporteGravadoPercepcion", samePerc["ImporteGravadoDeduccion"].ToString().Replace("-", ""), excludeIfEmpty: true);
           replacementPerc.SetNonEmptyValue(COMPLEMENT_PERC_EXEMPT_IMPORT, samePerc["ImporteExentoDeduccion"].ToString().Replace("-", ""), excludeIfEmpty: true);
+          // A payroll without perceptions gets the array here, so the converted entry is kept.
+          if (perceptions.Parent == null)
+            obj["nomina"]["percepciones"] = perceptions;
           perceptions.Add(replacementPerc);
           samePerc.Remove();
         }
