@@ -322,9 +322,9 @@ namespace zalleTec.Connector.Processors
             }
 
             // Get value for store attachment file
-            string employeeNumber = obj.SelectToken(String.Format("{0}.{1}",
+            string employeeNumber = (obj.SelectToken(String.Format("{0}.{1}",
                 "nomina", "NumEmpleado")
-            ).ToString();
+            ) ?? "").ToString();
 
             // Employees with no rows in the complement file keep their perceptions unchanged.
             if (!String.IsNullOrEmpty(employeeNumber) && this.complementData.ContainsKey(employeeNumber)) {

@@ -198,7 +198,7 @@ namespace zalleTec.Connector.Processors
       foreach (JProperty amountP in mergedPercAndDedSets)
         amountP.Value = System.Text.RegularExpressions.Regex.Replace(amountP.Value.ToString(), "[^0-9]", "");
 
-      string empNumber = obj.SelectToken(string.Format("{0}.{1}", "nomina", "NumEmpleado")).ToString();
+      string empNumber = (obj.SelectToken(string.Format("{0}.{1}", "nomina", "NumEmpleado")) ?? "").ToString();
       if (!string.IsNullOrEmpty(empNumber) && complementData.ContainsKey(empNumber))
       {
         string compData = complementData[COMPLEMENT_DATA_HEADER_KEY] [0] +
