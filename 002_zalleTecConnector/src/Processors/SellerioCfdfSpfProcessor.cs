@@ -38,10 +38,11 @@ namespace zalleTec.Connector.Processors
             // Reduce lines at once
             while (!this.reader.EndOfStream)
             {
-                string line = reader.ReadLine().Trim();
+                string line = reader.ReadLine();
 
-                // Blank lines and the start and end marker lines are dropped before parsing.
-                if (line == string.Empty || line == "XXXINICIO" || line == "XXXFINDO") continue;
+                // Blank lines and the start and end marker lines are dropped before parsing. The
+                // other lines are kept untrimmed, so the fixed-width columns keep their offsets.
+                if (line.Trim() == string.Empty || line.Trim() == "XXXINICIO" || line.Trim() == "XXXFINDO") continue;
                 lines.Add(line);
             }
 
