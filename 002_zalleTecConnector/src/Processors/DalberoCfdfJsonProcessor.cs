@@ -149,8 +149,9 @@ namespace zalleTec.Connector.Processors
 
         /// <summary>
         /// Catalog format: a line ending in ':' opens a section, and later "key|value" lines go
-        /// into it. Blank lines are skipped, a repeated key keeps the last value, and a repeated
-        /// header adds to the section it already opened.
+        /// into it. Blank lines, lines without '|' and lines before any section are skipped, a
+        /// repeated key keeps the last value, and a repeated header adds to the section it already
+        /// opened.
         /// </summary>
         protected static IDictionary<string, IDictionary<string, string>> GetCatalogs()
         {
@@ -175,7 +176,8 @@ namespace zalleTec.Connector.Processors
                         {
                             // The split takes at most 2 parts, so a value may itself hold '|'.
                             var parts = line.Split(SEPARATOR, 2);
-                            dict[indicator][parts[0].Trim()] = parts[1].Trim();
+                            if (parts.Length == 2 && dict.ContainsKey(indicator))
+                                dict[indicator][parts[0].Trim()] = parts[1].Trim();
                         }
                     }
                 }
