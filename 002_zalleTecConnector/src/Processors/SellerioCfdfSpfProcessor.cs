@@ -39,10 +39,11 @@ namespace zalleTec.Connector.Processors
             while (!this.reader.EndOfStream)
             {
                 string line = reader.ReadLine();
+                string marker = line.Trim();
 
                 // Blank lines and the start and end marker lines are dropped before parsing. The
                 // other lines are kept untrimmed, so the fixed-width columns keep their offsets.
-                if (line.Trim() == string.Empty || line.Trim() == "XXXINICIO" || line.Trim() == "XXXFINDO") continue;
+                if (marker == string.Empty || marker == "XXXINICIO" || marker == "XXXFINDO") continue;
                 lines.Add(line);
             }
 
