@@ -15,6 +15,9 @@ namespace zalleTec.Connector.Processors
     public class CyrorixProcessor : BaseStandardCfdfProcessor
     {
         private int fileCount = 0;
+
+        // Joins the cells of a row; a control character that cell text cannot hold.
+        private const char CellSeparator = '\u001F';
         string basePath;
 
         public string OutputExtension { get; set; }
@@ -76,9 +79,9 @@ namespace zalleTec.Connector.Processors
                 // the header row truncates the columns.
                 while (!string.IsNullOrWhiteSpace(aux = document.GetCellValueAsString(i, j++))){ campos.Add(aux.Trim()); }
                 numcampos = campos.Count;
-                // Cells are joined with the unit separator, which cell text cannot hold, so a '|'
-                // in a header or value stays in its own cell.
-                temp = String.Join("\u001F", campos.ToArray());
+                // Cells are joined with CellSeparator, so a '|' in a header or value stays in its
+                // own cell.
+                temp = String.Join(CellSeparator.ToString(), campos.ToArray());
 
                 // Cargar valores
                 while (!(string.IsNullOrWhiteSpace(document.GetCellValueAsString(++i, 1))))
@@ -89,7 +92,7 @@ namespace zalleTec.Connector.Processors
                     // Each flushed batch is exactly header plus one row, which ParseLines relies
                     // on via lineas[0] and lineas[1].
                     lineas.Add(temp);
-                    lineas.Add(String.Join("\u001F",valores.ToArray()));
+                    lineas.Add(String.Join(CellSeparator.ToString(),valores.ToArray()));
                     Flush(lineas);
                     valores.Clear();
                 }
@@ -136,8 +139,8 @@ namespace zalleTec.Connector.Processors
             // One payroll-stamping request per row; header names become keys of the "nomina"
             // object.
             JObject json = new JObject();
-            List<string> indicadores = new List<string>(lineas[0].Split('\u001F'));
-            List<string> info = new List<string>(lineas[1].Split('\u001F'));
+            List<string> indicadores = new List<string>(lineas[0].Split(CellSeparator));
+            List<string> info = new List<string>(lineas[1].Split(CellSeparator));
 
             //Asignar metodo
             json["method"] = "nomina2cfdi";
