@@ -110,7 +110,7 @@ namespace ixneRel.WF
                 // yet sent.
                 if ((((SendInvoiceToClientOptionsEnum)Settings.Default.AutoSendInvoiceToClient == SendInvoiceToClientOptionsEnum.Yes)
                         || ((SendInvoiceToClientOptionsEnum)Settings.Default.AutoSendInvoiceToClient == SendInvoiceToClientOptionsEnum.UseServerConfig))
-                    && (bool)((bool)(Result.InvoiceSendServerCfg ?? false) || !((SendInvoiceToClientOptionsEnum)Settings.Default.AutoSendInvoiceToClient == SendInvoiceToClientOptionsEnum.UseServerConfig))
+                    && ((Result.InvoiceSendServerCfg ?? false) || !((SendInvoiceToClientOptionsEnum)Settings.Default.AutoSendInvoiceToClient == SendInvoiceToClientOptionsEnum.UseServerConfig))
                     && !(Result.InvoiceSentToClient ?? false))
                 {
 
@@ -279,14 +279,12 @@ namespace ixneRel.WF
         #region Actions
         protected void StartStop()
         {
-            bool isOnVal = true;
             // isOnFlag changes only when the monitor reports STARTED or STOPPED, so this decision
             // follows the last reported status, not the last request.
             switch (isOnFlag)
             {
                 case true:
-                    if (isOnFlag == isOnVal)
-                        Stop();
+                    Stop();
                     break;
                 case false:
                     Start();

@@ -30,7 +30,7 @@ namespace ixneRel.WF
             this.chkOrigStoreKeepDirStructure = new System.Windows.Forms.CheckBox();
             this.chkErrorStoreKeepDirStructure = new System.Windows.Forms.CheckBox();
             this.chkFilterIfPreviouslyProcessed = new System.Windows.Forms.CheckBox();
-            this.Filro = new System.Windows.Forms.Label();
+            this.lblFilterName = new System.Windows.Forms.Label();
             this.txtFilterName = new System.Windows.Forms.TextBox();
             this.label1 = new System.Windows.Forms.Label();
             this.txtFilterContent = new System.Windows.Forms.TextBox();
@@ -346,15 +346,15 @@ namespace ixneRel.WF
             this.toolTip.SetToolTip(this.chkFilterIfPreviouslyProcessed, "Se omite el archivo si se encuentra en la carpeta de originales o de errores");
             this.chkFilterIfPreviouslyProcessed.UseVisualStyleBackColor = true;
             // 
-            // Filro
+            // lblFilterName
             // 
-            this.Filro.AutoSize = true;
-            this.Filro.Location = new System.Drawing.Point(24, 63);
-            this.Filro.Name = "Filro";
-            this.Filro.Size = new System.Drawing.Size(82, 13);
-            this.Filro.TabIndex = 142;
-            this.Filro.Text = "Filtro de nombre";
-            this.toolTip.SetToolTip(this.Filro, "Filtrar (ignorar) archivo cuyo nombre coincida con la expresión regular indicada");
+            this.lblFilterName.AutoSize = true;
+            this.lblFilterName.Location = new System.Drawing.Point(24, 63);
+            this.lblFilterName.Name = "lblFilterName";
+            this.lblFilterName.Size = new System.Drawing.Size(82, 13);
+            this.lblFilterName.TabIndex = 142;
+            this.lblFilterName.Text = "Filtro de nombre";
+            this.toolTip.SetToolTip(this.lblFilterName, "Filtrar (ignorar) archivo cuyo nombre coincida con la expresión regular indicada");
             // 
             // txtFilterName
             // 
@@ -620,7 +620,7 @@ namespace ixneRel.WF
             // 
             this.tbGeneral.Controls.Add(this.label1);
             this.tbGeneral.Controls.Add(this.txtFilterContent);
-            this.tbGeneral.Controls.Add(this.Filro);
+            this.tbGeneral.Controls.Add(this.lblFilterName);
             this.tbGeneral.Controls.Add(this.txtFilterName);
             this.tbGeneral.Controls.Add(this.chkFilterIfPreviouslyProcessed);
             this.tbGeneral.Controls.Add(this.picHelpLogs);
@@ -1908,7 +1908,7 @@ namespace ixneRel.WF
         private System.Windows.Forms.RadioButton rdbFileFormatDefault;
         private System.Windows.Forms.PictureBox pcbHelpFileNameFormat;
         private System.Windows.Forms.CheckBox chkFilterIfPreviouslyProcessed;
-        private System.Windows.Forms.Label Filro;
+        private System.Windows.Forms.Label lblFilterName;
         private System.Windows.Forms.TextBox txtFilterName;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.TextBox txtFilterContent;

@@ -453,14 +453,14 @@ namespace ixneRel.WF
             if (!this.ValidateChildren()) return false;
             
             //-- Clonar la configuración actual
-            var sConfigError = Config.Settings.CreateCopy();
+            var newSettings = Config.Settings.CreateCopy();
             //-- Actualizar los datos de la clonación
-            this.GatherSettings(sConfigError);
+            this.GatherSettings(newSettings);
 
             //-- Obtener las configuraciones no válidas
-            var invalidSettings = sConfigError.GetConfigErrors ();
+            var invalidSettings = newSettings.GetConfigErrors ();
             if ( invalidSettings.Count == 0 ) {
-                Config.Settings.Set(sConfigError);
+                Config.Settings.Set(newSettings);
                 return true;
             }
 
