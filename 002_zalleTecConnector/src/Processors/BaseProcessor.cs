@@ -53,8 +53,8 @@ namespace zalleTec.Connector.Processors
             }
             else if (ex is InvalidAccountCredentialException)
             {
-                InvalidAccountCredentialException ex2 = (InvalidAccountCredentialException)ex;
-                if (ex2.UsingCgfCredentials)
+                InvalidAccountCredentialException credentialEx = (InvalidAccountCredentialException)ex;
+                if (credentialEx.UsingCgfCredentials)
                 {
                     HandleFatalError(ex);
                     ret = false;
@@ -260,11 +260,11 @@ namespace zalleTec.Connector.Processors
                             MD5 hasher = MD5.Create();
                             string streamHash = GetFileHash(stream, hasher);
                             //busca en el directorio de archivos con error si existe alguno con el mismo contenido
-                            foreach (string file2 in allFilesWithSequenceAux)
+                            foreach (string storedFile in allFilesWithSequenceAux)
                             {
-                                using (Stream stream2 = new FileStream(file2, FileMode.Open, FileAccess.Read))
+                                using (Stream storedStream = new FileStream(storedFile, FileMode.Open, FileAccess.Read))
                                 {
-                                    if (streamHash == GetFileHash(stream2, hasher))
+                                    if (streamHash == GetFileHash(storedStream, hasher))
                                     {
                                         filteredAux = true;
                                         break;
@@ -304,9 +304,9 @@ namespace zalleTec.Connector.Processors
                 }
             }
 
-            private string GetFileHash(Stream obj, HashAlgorithm hasher)
+            private string GetFileHash(Stream stream, HashAlgorithm hasher)
             {
-                byte[] hashAux = hasher.ComputeHash(obj);
+                byte[] hashAux = hasher.ComputeHash(stream);
                 StringBuilder hashAuxStrBuilder = new StringBuilder();
                 for (int i = 0; i < hashAux.Length; i++)
                 {

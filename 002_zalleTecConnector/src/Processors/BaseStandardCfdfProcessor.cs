@@ -86,10 +86,9 @@ namespace zalleTec.Connector.Processors
                 //relanzar errores del workflow
                 throw;
             }
-            catch (Exception pex2)
+            catch (Exception ex)
             {
                 //relanzar excepción como error de formato inválido
-                Exception ex = pex2;
                 // Anything else thrown while parsing or adding fields becomes a format error,
                 // which the base handler files as a permanent error.
                 throw new InvoiceFormatException("Formato incorrecto.", ex);

@@ -66,12 +66,12 @@ namespace zalleTec.Connector.Processors
                 //quita las barras invertidas para evitar problemas con los wildcards
                 candidateStr = candidateStr.Replace(@"\", "");
                 //wildcards
-                foreach (KeyValuePair<string, string> strr in InvoiceFileFormatWildcards)
+                foreach (KeyValuePair<string, string> wildcard in InvoiceFileFormatWildcards)
                 {
                     // Each wildcard is removed by its regex; "fecha" also accepts an optional
                     // ":pattern", so "<fecha:yyyyMMdd>" is removed completely and its colon is not
                     // checked.
-                    candidateStr = Regex.Replace(candidateStr, strr.Value, "");
+                    candidateStr = Regex.Replace(candidateStr, wildcard.Value, "");
                 }
 
                 //revisa que no haya caracteres inválidos para Windows

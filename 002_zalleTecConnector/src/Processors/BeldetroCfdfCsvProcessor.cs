@@ -65,12 +65,12 @@ namespace zalleTec.Connector.Processors
       if (index >= 0)
       {
         // The search for ']' starts at '[', so a ']' that comes before it is ignored.
-        int index2 = text.IndexOf(']', index);
+        int closeIndex = text.IndexOf(']', index);
         String command;
-        if (index2 > index)
+        if (closeIndex > index)
         {
-          command = text.Substring(index + 1, index2 - index - 1).Trim();
-          text = text.Remove(index, index2 - index + 1).Trim();
+          command = text.Substring(index + 1, closeIndex - index - 1).Trim();
+          text = text.Remove(index, closeIndex - index + 1).Trim();
         }
         else
         {

@@ -61,7 +61,7 @@ namespace zalleTec.Connector.Processors
             
             SLDocument document = null;
             List<string> lineas = new List<string>();
-            string temp = "";
+            string headerLine = "";
 
             try{
 
@@ -81,7 +81,7 @@ namespace zalleTec.Connector.Processors
                 numcampos = campos.Count;
                 // Cells are joined with CellSeparator, so a '|' in a header or value stays in its
                 // own cell.
-                temp = String.Join(CellSeparator.ToString(), campos.ToArray());
+                headerLine = String.Join(CellSeparator.ToString(), campos.ToArray());
 
                 // Cargar valores
                 while (!(string.IsNullOrWhiteSpace(document.GetCellValueAsString(++i, 1))))
@@ -91,7 +91,7 @@ namespace zalleTec.Connector.Processors
                     for (int cont = 0; cont < numcampos; cont++) { valores.Add(document.GetCellValueAsString(i,cont + 1).Trim()); }
                     // Each flushed batch is exactly header plus one row, which ParseLines relies
                     // on via lineas[0] and lineas[1].
-                    lineas.Add(temp);
+                    lineas.Add(headerLine);
                     lineas.Add(String.Join(CellSeparator.ToString(),valores.ToArray()));
                     Flush(lineas);
                     valores.Clear();

@@ -74,11 +74,7 @@ namespace zalleTec.Connector.Processors
             mergeMap = new Dictionary<string, Func<JObject, JObject, JObject>>();
 
             // Other payments only keep one entry, with no catalog lookup or sums.
-            mergeMap[INDICATOR_OTROSPAGOS_TYPE] = (o1, o2) =>
-            {
-                JObject json = o1 ?? o2;
-                return json;
-            };
+            mergeMap[INDICATOR_OTROSPAGOS_TYPE] = (o1, o2) => o1 ?? o2;
 
             mergeMap[INDICATOR_PERCEPTION_TYPE] = (o1, o2) =>
             {

@@ -55,7 +55,7 @@ namespace zalleTec.Connector.Processors
 			List<String> batch = new List<String>();
 
 			// We need to check if our file was splitted into several invoices.
-			bool playoff = false;
+			bool isSplit = false;
 
 			// Lines are buffered per receipt. A receipt starts at each CABFACT line, so a file
 			// with one receipt is parsed directly and a file with several is split.
@@ -74,7 +74,7 @@ namespace zalleTec.Connector.Processors
 				{
 					// Once set, this file is never parsed itself. Only its split parts are
 					// processed later.
-					playoff = true;
+					isSplit = true;
 
 					SaveLines(batch);
 					batch.Clear();
@@ -84,7 +84,7 @@ namespace zalleTec.Connector.Processors
 			}
 
 			// We need to postpone files with multiple receipts.
-			if (playoff)
+			if (isSplit)
 			{
 				// The last receipt is still in the buffer when the stream ends and must be saved
 				// here, or it would be lost.

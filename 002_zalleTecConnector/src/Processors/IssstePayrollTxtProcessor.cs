@@ -178,9 +178,7 @@ namespace zalleTec.Connector.Processors
       // from 144. Element 0 selects the target array; elements 1 onward map onto propList.
       List<string> list = new List<String> { line.EasySubstring(0, 3).Trim(), line.EasySubstring(7, 3).Trim(), line.EasySubstring(11, 15).Trim(), line.EasySubstring(26, 100).Trim(), line.EasySubstring(126, 18).Trim(), line.EasySubstring(144).Trim() };
 
-      var tipo1 = list[0].ToUpper();
-
-      switch (tipo1)
+      switch (list[0].ToUpper())
       {
         case "NOI":
           jArray = perceptions;

@@ -25,7 +25,7 @@ namespace zalleTec.Connector.Processors
 			{
 				if (_customSettings == null)
 				{
-					JerseyCfdfCfd32Processor.JerseySettings obj = new JerseySettings();
+					JerseySettings settings = new JerseySettings();
 
 					XmlDocument settingsDoc = new XmlDocument();
 					settingsDoc.Load(Factory_TS.CUSTOM_CONFIG_FILE_PATH);
@@ -35,22 +35,22 @@ namespace zalleTec.Connector.Processors
 					// defaults.
 					XmlNode jerseyDbSettingsNode = settingsDoc.SelectSingleNode("/Configuracion/Jersey/DatabaseServer");
 
-					obj.DbInstance = jerseyDbSettingsNode["DbInstance"].InnerText;
-					obj.DbUser = jerseyDbSettingsNode["DbUser"].InnerText;
-					obj.DbPassword = jerseyDbSettingsNode["DbPassword"].InnerText;
+					settings.DbInstance = jerseyDbSettingsNode["DbInstance"].InnerText;
+					settings.DbUser = jerseyDbSettingsNode["DbUser"].InnerText;
+					settings.DbPassword = jerseyDbSettingsNode["DbPassword"].InnerText;
 
 					jerseyDbSettingsNode = settingsDoc.SelectSingleNode("/Configuracion/Jersey/DatabaseNames");
 
 					if (jerseyDbSettingsNode != null)
 					{
 						if (jerseyDbSettingsNode["DbRoute"] != null)
-							obj.DbRouteName = jerseyDbSettingsNode["DbRoute"].InnerText;
+							settings.DbRouteName = jerseyDbSettingsNode["DbRoute"].InnerText;
 
 						if (jerseyDbSettingsNode["DbRouteAdm"] != null)
-							obj.DbRouteAdmName = jerseyDbSettingsNode["DbRouteAdm"].InnerText;
+							settings.DbRouteAdmName = jerseyDbSettingsNode["DbRouteAdm"].InnerText;
 					}
 
-					_customSettings = obj;
+					_customSettings = settings;
 				}
 
 				return _customSettings;
@@ -67,13 +67,13 @@ namespace zalleTec.Connector.Processors
 			// The outgoing "xml_data" value is always parsed as version 3.2, whatever version the
 			// file has.
 			CfdParser parser = new CfdParser(result["xml_data"].ToString(), CfdVersionEnum.Cfd32);
-            string privSerie = parser.GetSerie();
-            string privFolio = parser.GetFolio();
-		    XmlNodeList privConceptsClb = parser.GetConcepts();
+            string serie = parser.GetSerie();
+            string folio = parser.GetFolio();
+		    XmlNodeList concepts = parser.GetConcepts();
 			// Series and folio read from the XML are the keys used to look up the extra invoice
 			// and concept data.
-			result["datos_factura"] = GetInvoiceExtraData(privSerie, privFolio);
-			result["conceptos"] = GetConceptExtraData(privSerie, privFolio, privConceptsClb);
+			result["datos_factura"] = GetInvoiceExtraData(serie, folio);
+			result["conceptos"] = GetConceptExtraData(serie, folio, concepts);
 		}
 
 	    protected override void OnPreProcessServiceResult(ref IServiceResult serviceResult)

@@ -48,7 +48,7 @@ namespace zalleTec.Connector.Processors
             }
 
             result = ParseLines(lines);
-            result["method"] = (JToken)"nueva_factura";
+            result["method"] = "nueva_factura";
 
             return result;
         }
@@ -82,7 +82,7 @@ namespace zalleTec.Connector.Processors
 
                 // Outside the detail section, each line becomes sourceData[label] = value, and a
                 // repeated label keeps the last value.
-                if (!details) { this.sourceData[label.ToString()] = value; continue;}
+                if (!details) { this.sourceData[label] = value; continue;}
                 
                 concept = new JObject();
                 // Detail lines are fixed width: quantity at 8–13, description at 14–224, price at
@@ -120,14 +120,14 @@ namespace zalleTec.Connector.Processors
             }
 
             JObject datos_factura = new JObject();
-            datos_factura["RegimenFiscal"] = (JToken)RegimenFiscal.Trim();
+            datos_factura["RegimenFiscal"] = RegimenFiscal.Trim();
             // Requires the Localidad, Municipio, MetodoPago and NroCtaPago header fields; without
             // them, ToString on null throws.
-            datos_factura["LugarExpedicion"] = (JToken)( sourceData["Localidad"].ToString()
+            datos_factura["LugarExpedicion"] = ( sourceData["Localidad"].ToString()
                 + ", " + sourceData["Municipio"].ToString()) ;
             datos_factura["Moneda"] = sourceData["Moneda"];
-            datos_factura["TipoDeComprobante"] = (JToken)0; // Como de costumbre se requiere el cero principal
-            datos_factura["MetodoPago"] = (JToken)  sourceData["MetodoPago"].ToString().Replace("<", "").Replace(">" , "");
+            datos_factura["TipoDeComprobante"] = 0; // Como de costumbre se requiere el cero principal
+            datos_factura["MetodoPago"] = sourceData["MetodoPago"].ToString().Replace("<", "").Replace(">" , "");
             datos_factura["CondicionesDePago"]  = sourceData["Pago"];
             datos_factura["Serie"]  = sourceData["Serie"];
             datos_factura["folio_interno"]  = sourceData["Folio"];

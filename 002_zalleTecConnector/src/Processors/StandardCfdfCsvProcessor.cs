@@ -79,9 +79,9 @@ namespace zalleTec.Connector.Processors
                         ((JObject)result["datos_factura"]).Add("Version", "3.3");
                         dataLines = LoadConcepts33(reader, concepts);
 
-                        JObject impuString = cargarNodoImpues33(dataLines);
-                        if (impuString.Count > 0)
-                            ((JObject)result["datos_factura"]).Add("Impuestos", impuString);
+                        JObject impuestos = cargarNodoImpues33(dataLines);
+                        if (impuestos.Count > 0)
+                            ((JObject)result["datos_factura"]).Add("Impuestos", impuestos);
 
                         JArray complementos = new JArray();
 
@@ -1141,7 +1141,7 @@ namespace zalleTec.Connector.Processors
             {
                 // The counter restarts on every record, because every record repeats the same
                 // group layout.
-                int surrounding = 1;
+                int groupIndex = 1;
                 foreach (var header in headers)
                 {
                     if (header.ToLower().StartsWith("column"))
@@ -1149,7 +1149,7 @@ namespace zalleTec.Connector.Processors
                         //crear object en el array correspondiente
                         if (row.Count > 0)
                         {
-                            switch (surrounding)
+                            switch (groupIndex)
                             {
                                 case 1:
                                     // The arrays are created only on first use; the payrollData
@@ -1188,7 +1188,7 @@ namespace zalleTec.Connector.Processors
                             }
                             row = new JObject();
                         }
-                        surrounding++;
+                        groupIndex++;
                     }
                     else
                     {

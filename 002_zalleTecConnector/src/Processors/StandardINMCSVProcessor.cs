@@ -136,10 +136,6 @@ namespace zalleTec.Connector.Processors
             readerStrs.ReadNextRecord();
             jObj = new JObject();
 
-            JObject item1 = new JObject();
-            JObject item2 = new JObject();
-            JObject item3 = new JObject();
-
             JArray percepciones = new JArray();
             JArray deducciones = new JArray();
             JArray incapacidad = new JArray();
@@ -158,9 +154,9 @@ namespace zalleTec.Connector.Processors
             int.TryParse(map.GetValue("Datos del Receptor").ToString(), out rec_start);
             int.TryParse(map.GetValue("Domicilio").ToString(), out rece_address_start);
 
-            var conceptos = item1;
-            var detalles = item2;
-            var nomina = item3;
+            var conceptos = new JObject();
+            var detalles = new JObject();
+            var nomina = new JObject();
 
             conceptos["descripcion"] = readerStrs[con_start + 1];
             // Both unit value and amount come from the same column as subTotal (rece_start + 12),

@@ -104,8 +104,7 @@ namespace zalleTec.Connector.Processors
                 // Fields are joined with '|' and split on '|' again in Parse, so a value
                 // containing '|' would shift every later column.
                 lines.Add(string.Join("|", row));
-                JObject result2 = Parse(lines);
-                File.WriteAllText(currentOutputFile, result2.ToString(), Cfg.FileEncoding);
+                File.WriteAllText(currentOutputFile, Parse(lines).ToString(), Cfg.FileEncoding);
                 lines.Clear();
             }
             // Reached after all records are written, even when there are none, so ParseFile never
@@ -144,34 +143,34 @@ namespace zalleTec.Connector.Processors
             JObject parentChilds = new JObject();
 
             //Regex para quitar los indices de la cabecera
-            var intermediate = new Regex("([a-z_A-Z]+)(\\d+)");
+            var indexedHeaderRegex = new Regex("([a-z_A-Z]+)(\\d+)");
 
             for (int i = 0; i < headerList.Count; i++)
             {
                 // Splits a header such as "Clave12" into the name "Clave" and the digits "12". The
                 // match is not anchored, so headers without trailing digits leave both groups
                 // empty.
-                string aux1 = intermediate.Match(headerList[i]).Groups[1].Value;
-                string aux2 = intermediate.Match(headerList[i]).Groups[2].Value;
+                string baseName = indexedHeaderRegex.Match(headerList[i]).Groups[1].Value;
+                string indexDigits = indexedHeaderRegex.Match(headerList[i]).Groups[2].Value;
 
                 // Empty values are left out entirely, so they neither create a key nor use up a
                 // number.
                 if (!(valueList[i] == ""))
                 {
-                    if (aux1.Length > 0 && aux2.Length > 0)
+                    if (baseName.Length > 0 && indexDigits.Length > 0)
                     {
                         // The header's own digits are discarded and each name is renumbered in
                         // order of appearance among non-empty values. For example, Clave1 and
                         // Clave3 with values become Clave1 and Clave2.
-                        if (parentChilds[aux1] != null)
+                        if (parentChilds[baseName] != null)
                         {
-                            parentChilds[aux1] = parentChilds.Value<int?>(aux1) + 1;
+                            parentChilds[baseName] = parentChilds.Value<int?>(baseName) + 1;
                         }
                         else
-                            parentChilds.Add(aux1, 1);
+                            parentChilds.Add(baseName, 1);
 
                         
-                        nominaParams.Add(aux1 + parentChilds[aux1], valueList[i]);
+                        nominaParams.Add(baseName + parentChilds[baseName], valueList[i]);
                     }
                     else
                         //Agregar valores en el orden de parámetro

@@ -195,8 +195,7 @@ namespace zalleTec.Connector.Processors
                 // Flushes the final group, which no later split line would trigger.
                 this.Flush(ref lines, parameters);
 
-                bool subon = true;
-                this.StoreFile(complementPath, this.complementStream, subon);
+                this.StoreFile(complementPath, this.complementStream, processingOk: true);
 
                 // Thrown on every path once splitting is done, so the caller does not process the
                 // original file as one request.
@@ -269,10 +268,10 @@ namespace zalleTec.Connector.Processors
                 );
 
                 this.SplitFileNamer.SetPrototypePath(this.outputAux);
-                string prevBuildName = this.SplitFileNamer.GenerateName();
+                string outputFile = this.SplitFileNamer.GenerateName();
                 // Writes the request JSON as a new file. The name generator avoids overwriting a
                 // file with the same name.
-                File.WriteAllText(prevBuildName, requestObj.ToString(), this.Cfg.FileEncoding);
+                File.WriteAllText(outputFile, requestObj.ToString(), this.Cfg.FileEncoding);
 
                 // Because lines is passed by ref, this replaces the caller's list so the next
                 // group starts empty.
@@ -313,10 +312,10 @@ namespace zalleTec.Connector.Processors
                     select new { deduccion, TipoDeduccion }
                     ).Select(c => c.TipoDeduccion.Parent));
 
-            List<JContainer> percepcionesTot = query.ToList();
+            List<JContainer> typeProperties = query.ToList();
 
-            foreach(JContainer deleteItem in percepcionesTot) {
-                var p = (JProperty)deleteItem;
+            foreach(JContainer typeProperty in typeProperties) {
+                var p = (JProperty)typeProperty;
                 // Keeps only digits, e.g. "P-001" becomes "001".
                 p.Value = Regex.Replace( p.Value.ToString() , "[^0-9]", "");
             }
@@ -355,7 +354,7 @@ namespace zalleTec.Connector.Processors
             // los importes exentos de un concepto en el archivo de percepciones
             // son reportados en el clutter del mismo como un concepto de exencion
             // en el archivo de percepciones!!!...
-            foreach (JObject dedu in ((IEnumerable<JToken>)deducciones).ToList() )
+            foreach (JObject dedu in deducciones.ToList() )
             {
                 // Set to zero before being copied below, so a converted subsidy's exempt amount is
                 // always "0".
@@ -363,7 +362,7 @@ namespace zalleTec.Connector.Processors
 
                 // Deductions with key 53 are moved into perceptions with the "-" signs removed
                 // from amounts, e.g. "-150.00" becomes "150.00".
-                if (((dedu["ClaveDeduccion"] ?? (JToken)"").ToString()) == "53" /** Aplicación de Subsidio */)
+                if (((dedu["ClaveDeduccion"] ?? "").ToString()) == "53" /** Aplicación de Subsidio */)
                 {
 
                     JObject percx = new JObject();
@@ -386,11 +385,11 @@ namespace zalleTec.Connector.Processors
 
             // En el caso de que exista percepciones con tipo percepcion en blanco
             // deja de ser considerada
-            foreach(JObject perce in ((IEnumerable<JToken>)percepciones).ToList())
+            foreach(JObject perce in percepciones.ToList())
             {
                 // Runs after the subsidy conversion, so converted items with an empty
                 // TipoDeduccion are dropped here too.
-                if (String.IsNullOrWhiteSpace(((perce["TipoPercepcion"] ?? (JToken)"").ToString()))) perce.Remove();
+                if (String.IsNullOrWhiteSpace(((perce["TipoPercepcion"] ?? "").ToString()))) perce.Remove();
             }
 
             return employeeNumber;
@@ -414,17 +413,13 @@ namespace zalleTec.Connector.Processors
             // These are removed after customization, so the detail arrays built above never reach
             // the written request.
             List<JToken> toremove = new List<JToken>() {
-                obj.SelectToken(String.Format("{0}.{1}", "nomina", "percepciones"))
-                    as JToken,
+                obj.SelectToken(String.Format("{0}.{1}", "nomina", "percepciones")),
                 
-                obj.SelectToken(String.Format("{0}.{1}", "nomina", "deducciones"))
-                    as JToken,
+                obj.SelectToken(String.Format("{0}.{1}", "nomina", "deducciones")),
 
-                obj.SelectToken(String.Format("{0}.{1}", "nomina", "incapacidades"))
-                    as JToken,
+                obj.SelectToken(String.Format("{0}.{1}", "nomina", "incapacidades")),
 
                 obj.SelectToken(String.Format("{0}.{1}", "nomina", "horasExtras"))
-                    as JToken
             };
 
             foreach (JToken t in toremove)

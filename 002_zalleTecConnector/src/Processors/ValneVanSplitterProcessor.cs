@@ -115,9 +115,8 @@ namespace zalleTec.Connector.Processors
         Flush(ref outputLines, parameters);
 
         //Guardar el archivo de complementos final
-        bool condition = true;
         // The complement file is stored only after every group has been flushed.
-        StoreFile(complementFile, complementStream, condition);
+        StoreFile(complementFile, complementStream, processingOk: true);
 
         //Guardar los números de empleados en el archivo
         try
@@ -195,8 +194,8 @@ namespace zalleTec.Connector.Processors
                                .Select(c => c.typeTk.Parent))
                                .ToList();
 
-      foreach (JProperty amountP in mergedPercAndDedSets)
-        amountP.Value = System.Text.RegularExpressions.Regex.Replace(amountP.Value.ToString(), "[^0-9]", "");
+      foreach (JProperty typeProperty in mergedPercAndDedSets)
+        typeProperty.Value = System.Text.RegularExpressions.Regex.Replace(typeProperty.Value.ToString(), "[^0-9]", "");
 
       string empNumber = (obj.SelectToken(string.Format("{0}.{1}", "nomina", "NumEmpleado")) ?? "").ToString();
       if (!string.IsNullOrEmpty(empNumber) && complementData.ContainsKey(empNumber))
@@ -220,27 +219,27 @@ namespace zalleTec.Connector.Processors
         }
       }
 
-      foreach (JObject samePerc in deductions.ToList())
+      foreach (JObject deduction in deductions.ToList())
       {
         // Every deduction's exempt amount is set to 0 here, except a key-53 entry that has one,
         // so the converted perception keeps its own exempt amount.
-        if ((samePerc["ClaveDeduccion"] ?? "").ToString() != "53" || samePerc["ImporteExentoDeduccion"] == null)
-          samePerc["ImporteExentoDeduccion"] = 0;
+        if ((deduction["ClaveDeduccion"] ?? "").ToString() != "53" || deduction["ImporteExentoDeduccion"] == null)
+          deduction["ImporteExentoDeduccion"] = 0;
         // Deductions with key "53" are moved into perceptions, with the minus sign removed from
         // the amounts.
-        if ((samePerc["ClaveDeduccion"] ?? "").ToString() == "53")
+        if ((deduction["ClaveDeduccion"] ?? "").ToString() == "53")
         {
           JObject replacementPerc = new JObject();
-          replacementPerc.SetNonEmptyValue("TipoPercepcion", samePerc["TipoDeduccion"], excludeIfEmpty: true);
-          replacementPerc.SetNonEmptyValue("ClavePercepcion", samePerc["ClaveDeduccion"], excludeIfEmpty: true);
-          replacementPerc.SetNonEmptyValue("ConceptoPercepcion", samePerc["ConceptoDeduccion"], excludeIfEmpty: true);
-          replacementPerc.SetNonEmptyValue("ImporteGravadoPercepcion", samePerc["ImporteGravadoDeduccion"].ToString().Replace("-", ""), excludeIfEmpty: true);
-          replacementPerc.SetNonEmptyValue(COMPLEMENT_PERC_EXEMPT_IMPORT, samePerc["ImporteExentoDeduccion"].ToString().Replace("-", ""), excludeIfEmpty: true);
+          replacementPerc.SetNonEmptyValue("TipoPercepcion", deduction["TipoDeduccion"], excludeIfEmpty: true);
+          replacementPerc.SetNonEmptyValue("ClavePercepcion", deduction["ClaveDeduccion"], excludeIfEmpty: true);
+          replacementPerc.SetNonEmptyValue("ConceptoPercepcion", deduction["ConceptoDeduccion"], excludeIfEmpty: true);
+          replacementPerc.SetNonEmptyValue("ImporteGravadoPercepcion", deduction["ImporteGravadoDeduccion"].ToString().Replace("-", ""), excludeIfEmpty: true);
+          replacementPerc.SetNonEmptyValue(COMPLEMENT_PERC_EXEMPT_IMPORT, deduction["ImporteExentoDeduccion"].ToString().Replace("-", ""), excludeIfEmpty: true);
           // A payroll without perceptions gets the array here, so the converted entry is kept.
           if (perceptions.Parent == null)
             obj["nomina"]["percepciones"] = perceptions;
           perceptions.Add(replacementPerc);
-          samePerc.Remove();
+          deduction.Remove();
         }
       }
 
