@@ -135,8 +135,7 @@ namespace zalleTec.Connector
         {
             lock (lockObj)
             {
-                var lw = GetLogWriter();
-                return new Logger(lw);
+                return new Logger(GetLogWriter());
             }
         }
 

@@ -127,15 +127,12 @@ Este mensaje ha sido generado autom&aacute;ticamente por {3} v{4}.
 					var countFoliosNotFounds = serviceResult.NotFoundInvoiceFolios.Count +
 												serviceResult.NotFoundPayrollFolios.Count;
 
-					zalleTec.Connector.Services.ICancellationFolio folio;
-
 					if (serviceResult.FoliosOk.Count > 0)
 					{
 						okFoliosInfos = "<p>Comprobantes cancelados correctamente:</p><ul>";
 
-						foreach (var item in serviceResult.FoliosOk)
+						foreach (var folio in serviceResult.FoliosOk)
 						{
-							folio = item;
 							okFoliosInfos +=
 								string.Format(@"<li><b>{0}{2}</b> (C&oacute;digo {1})</li>",
 								              folio.Uuid, folio.Status,
@@ -149,9 +146,8 @@ Este mensaje ha sido generado autom&aacute;ticamente por {3} v{4}.
 					{
 						notOkFoliosInfos = "<p>Comprobantes que no pudieron ser cancelados:</p><ul>";
 
-						foreach (var item in serviceResult.FoliosNotOk)
+						foreach (var folio in serviceResult.FoliosNotOk)
 						{
-							folio = item;
 							notOkFoliosInfos +=
 								string.Format(@"<li><font color=""red""><b>{0}{3}</b></font> (C&oacute;digo {1}) {2}</li>",
 										folio.Uuid, folio.Status, folio.Error,

@@ -24,8 +24,8 @@ namespace zalleTec.Connector.Services
 			// read.
 			ParseResponse(response, respObj, queryObj, result);
 
-			JToken myToken,subMyToken;
-			JArray arrayVar;
+			JToken myToken,additionalData;
+			JArray array;
 			// The "result" object is assumed present; a reply without it throws when the first
 			// property is read.
 			JToken resultObj = respObj["result"];
@@ -40,8 +40,8 @@ namespace zalleTec.Connector.Services
 				result.DateString = myToken.ToString();
 
 			// A "folios" value that is not a JSON array is skipped, leaving Folios empty.
-			if ((arrayVar = resultObj[CfdfCancellationService.Response.Result.Folios.PROP_NAME] as JArray) != null)
-				foreach (JToken item in arrayVar)
+			if ((array = resultObj[CfdfCancellationService.Response.Result.Folios.PROP_NAME] as JArray) != null)
+				foreach (JToken item in array)
 			{
 				CancellationFolio folio = new CancellationFolio();
 
@@ -56,12 +56,12 @@ namespace zalleTec.Connector.Services
 
 				// Series, folio and invoice type come from the nested "aditionalData" object, not
 				// the folio itself.
-				if ((subMyToken = item[CfdfCancellationService.Response.Result.Folios.AditionalData.PROP_NAME]) != null)
+				if ((additionalData = item[CfdfCancellationService.Response.Result.Folios.AditionalData.PROP_NAME]) != null)
 				{
-					if ((myToken = subMyToken[CfdfCancellationService.Response.Result.Folios.AditionalData.SerieFolio.PROP_NAME]) != null)
+					if ((myToken = additionalData[CfdfCancellationService.Response.Result.Folios.AditionalData.SerieFolio.PROP_NAME]) != null)
 						folio.SerieFolio = myToken.ToString();
 
-					if ((myToken = subMyToken[CfdfCancellationService.Response.Result.Folios.AditionalData.InvoiceType.PROP_NAME]) != null)
+					if ((myToken = additionalData[CfdfCancellationService.Response.Result.Folios.AditionalData.InvoiceType.PROP_NAME]) != null)
 						folio.InvoiceType = myToken.ToString();
 				}
 
@@ -73,12 +73,12 @@ namespace zalleTec.Connector.Services
 			// missing independently.
 			if ((myToken = resultObj[CfdfCancellationService.Response.Result.NotFound.PROP_NAME]) != null)
 			{
-				if ((arrayVar = myToken[CfdfCancellationService.Response.Result.NotFound.Invoices.PROP_NAME] as JArray) != null)
-					foreach (JToken item in arrayVar)
+				if ((array = myToken[CfdfCancellationService.Response.Result.NotFound.Invoices.PROP_NAME] as JArray) != null)
+					foreach (JToken item in array)
 						result.NotFoundInvoiceFolios.Add(item.ToString());
 
-				if ((arrayVar = myToken[CfdfCancellationService.Response.Result.NotFound.Payrolls.PROP_NAME] as JArray) != null)
-					foreach (JToken item in arrayVar)
+				if ((array = myToken[CfdfCancellationService.Response.Result.NotFound.Payrolls.PROP_NAME] as JArray) != null)
+					foreach (JToken item in array)
 						result.NotFoundPayrollFolios.Add(item.ToString());
 			}
 
@@ -94,7 +94,7 @@ namespace zalleTec.Connector.Services
 			// check.
 			int retCode = resultObj["retcode"].Value<int>();
 
-			if (retCode == 1)
+			if (retCode == Response.Result.Code.OK)
 			{
 			}
 		}

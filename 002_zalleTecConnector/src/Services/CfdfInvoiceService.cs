@@ -235,8 +235,6 @@ namespace zalleTec.Connector.Services
 		{
 			base.SetMissingSettings(queryObj, cfg);
 
-			bool invoiceSendParam;
-
 			// Obtener el PDF, según la configuración.
 			//
 			queryObj.SetNonEmptyValue("getPdf",cfg.GetPdf, null, true, false);
@@ -245,25 +243,24 @@ namespace zalleTec.Connector.Services
 			// its auto-email setting; any other value stops the request with an exception.
 			switch (cfg.AutoSendInvoiceToClient)
 			{
-				case 0:
+				case (int)SendInvoiceToClientOptionsEnum.No:
 					// No enviar la factura al cliente.
 					//
 					queryObj.SetNonEmptyValue("enviarFactura",false, null, true, false);
 					break;
 
-				case 1:
+				case (int)SendInvoiceToClientOptionsEnum.Yes:
 					// Enviar según la configuración de envío local.
 					//
-					invoiceSendParam = (cfg.SendInvoiceFromOptions == 1);
-					queryObj.SetNonEmptyValue("enviarFactura", invoiceSendParam, null, true, false);
+					queryObj.SetNonEmptyValue("enviarFactura", cfg.SendInvoiceFromOptions == (int)SendInvoiceFromOptionsEnum.TrySendFromServerFirst, null, true, false);
 					break;
 
 				// Here enviarFactura is set only when SendInvoiceFromOptions is 0; otherwise the
 				// server's own auto-email configuration decides.
-				case 2:
+				case (int)SendInvoiceToClientOptionsEnum.UseServerConfig:
 					// Si el envío no está habilitado en las opciones, no enviar.
 					//
-					if (cfg.SendInvoiceFromOptions == 0)
+					if (cfg.SendInvoiceFromOptions == (int)SendInvoiceFromOptionsEnum.ConnectorOnly)
 					{
 						queryObj.SetNonEmptyValue("enviarFactura",false, null, true, false);
 					}
@@ -317,7 +314,7 @@ namespace zalleTec.Connector.Services
 			
 			if (result[@"email_result"]!=null)
 				invoiceServiceResult.InvoiceSentToClient =
-					(bool?)result[@"email_result"].Value<bool>();
+					result[@"email_result"].Value<bool>();
 
 			if (result[@"email_error"]!=null)
 				invoiceServiceResult.InvoiceSendToClientError =
@@ -348,7 +345,7 @@ namespace zalleTec.Connector.Services
 
 			// Habría que evitar que esto ocurriera en el servicio web.
 			//
-			if (respObj[@"result"][@"retcode"].Value<int>() == 1 &&
+			if (respObj[@"result"][@"retcode"].Value<int>() == Response.Result.Code.OK &&
 				respObj[@"result"][@"data"] == null)
 			{
 				throw new Exceptions.InvalidServerResponseException(this, response,

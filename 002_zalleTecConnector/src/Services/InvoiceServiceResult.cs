@@ -96,7 +96,6 @@ namespace zalleTec.Connector.Services {
         /// </summary>
         protected void SetOutputFileFormat(IFileNameGenerator fng, string format, string file) {
             fng.StampDate = true;
-            KeyValuePair<string, string> invoiceFileWildcard;
 
             // Inline options: ignore case and explicit capture, so only the named wildcard groups
             // are captured.
@@ -104,8 +103,7 @@ namespace zalleTec.Connector.Services {
 
             bool first = true;
             foreach(KeyValuePair<string, string> wc in BaseStandardProcessor.InvoiceFileFormatWildcards) {
-                invoiceFileWildcard = wc;
-                pattern += (first ? "" : "|") + "(?<" + invoiceFileWildcard.Key + ">" + invoiceFileWildcard.Value + ")";
+                pattern += (first ? "" : "|") + "(?<" + wc.Key + ">" + wc.Value + ")";
                 first = false;
             }
 
@@ -114,14 +112,13 @@ namespace zalleTec.Connector.Services {
             Group group;
             Dictionary<string, string> usedWildcards = new Dictionary<string, string>();
             foreach(KeyValuePair<string, string> wc in BaseStandardProcessor.InvoiceFileFormatWildcards) {
-                invoiceFileWildcard = wc;
                 // Only the first occurrence of each wildcard is kept, and it is used later as the
                 // literal text to replace.
                 foreach(Match m in matches) {
-                    group = m.Groups[invoiceFileWildcard.Key];
+                    group = m.Groups[wc.Key];
 
                     if(group.Success) {
-                        usedWildcards[invoiceFileWildcard.Key] = group.Value;
+                        usedWildcards[wc.Key] = group.Value;
                         break;
                     }
                 }
@@ -155,11 +152,10 @@ namespace zalleTec.Connector.Services {
             Dictionary<string, string> wildcardsValues = new Dictionary<string, string>();
             string value;
             foreach(KeyValuePair<string, string> wc in usedWildcards) {
-                invoiceFileWildcard = wc;
                 value = "";
 
                 try {
-                    switch(invoiceFileWildcard.Key) {
+                    switch(wc.Key) {
                         case "fecha":
                             // With no format after the colon, the generator's own date stamp
                             // format is used.
@@ -194,13 +190,12 @@ namespace zalleTec.Connector.Services {
 
                 // The value is keyed by the matched wildcard text, which is what gets replaced in
                 // the path.
-                wildcardsValues[invoiceFileWildcard.Value] = value;
+                wildcardsValues[wc.Value] = value;
             }
 
             string path = format;
             foreach(KeyValuePair<string, string> validValue in wildcardsValues) {
-                invoiceFileWildcard = validValue;
-                path = path.Replace(invoiceFileWildcard.Key, invoiceFileWildcard.Value);
+                path = path.Replace(validValue.Key, validValue.Value);
             }
 
             fng.SetPrototypePath(path);

@@ -122,15 +122,13 @@ namespace zalleTec.Connector.Services
             // Guardar XML de respuesta a loggear
             if (Settings.Debug)
             {
-                JObject json;
                 string debugText = "\n\n-------------------------------------------------------------------------------------\n\n";
                 
                 try
                 {
                     // Pretty-prints the response when it is valid JSON; otherwise the raw text is
                     // appended unchanged.
-                    json = JObject.Parse(respText);
-                    debugText += json.ToString();
+                    debugText += JObject.Parse(respText).ToString();
                 }
                 catch { debugText += respText; }
 
@@ -382,7 +380,7 @@ namespace zalleTec.Connector.Services
             // Parsear respuesta
             IServiceResult result = ParseResponse(response, queryObj);
 
-            bool isValidCredentials;
+            bool usingCgfCredentials;
 
             switch (result.ReturnCode)
             {
@@ -392,10 +390,10 @@ namespace zalleTec.Connector.Services
                 case Response.Result.Code.InvalidAccountOrCredentials:
                     // Reports whether the rejected credentials are the configured ones, so a
                     // caller can tell bad settings from bad values in the query.
-                    isValidCredentials = cfg.CFDFAccountId == queryObj[Request.Account.PROP_NAME].ToString() &&
+                    usingCgfCredentials = cfg.CFDFAccountId == queryObj[Request.Account.PROP_NAME].ToString() &&
                         cfg.CFDFUser == queryObj[Request.User.PROP_NAME].ToString() &&
                         cfg.CFDFPassword == queryObj[Request.Password.PROP_NAME].ToString();
-                    throw new InvalidAccountCredentialException(isValidCredentials, "Credenciales no válidas.");
+                    throw new InvalidAccountCredentialException(usingCgfCredentials, "Credenciales no válidas.");
 
                 case Response.Result.Code.ResponseNotReceived:
                     throw new ExternalServerException(result.ReturnCode, result.Error);
