@@ -233,8 +233,8 @@ namespace zalleTec.Utilities.Names
                 !this.IncludeSequencelessFileName || !this.isFirstGeneration
             );
 
-            // Cleared even when the call throws nothing else, so the second call always includes
-            // the sequence.
+            // Cleared once a name has been generated, so the second call always includes the
+            // sequence.
             this.isFirstGeneration = false;
 
             return ret;

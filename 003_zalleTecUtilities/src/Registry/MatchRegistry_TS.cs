@@ -96,7 +96,7 @@ namespace zalleTec.Utilities.Registry
         {
             lock (this.lockObj)
             {
-                bool foundNode = false;
+                bool hasMatch = false;
                 IMatchRegistryNode<T> nodeFound = null;
 
                 // Scans from the newest node; a lower Priority number wins, and on equal priority
@@ -107,17 +107,15 @@ namespace zalleTec.Utilities.Registry
 
                     // Nodes that cannot beat the current winner are skipped without running their
                     // regex.
-                    if (foundNode && node.Priority >= nodeFound.Priority)
+                    if (hasMatch && node.Priority >= nodeFound.Priority)
                         continue;
 
                     // Regex.IsMatch finds the pattern anywhere in the string unless it is anchored
                     // with ^ and $.
-                    bool isMatch = Regex.IsMatch(str, node.Pattern);
-
-                    if (isMatch)
+                    if (Regex.IsMatch(str, node.Pattern))
                     {
                         nodeFound = node;
-                        foundNode = true;
+                        hasMatch = true;
                     }
                 }
 
